@@ -1,0 +1,753 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+using fxLib;
+
+namespace MelneNia
+{
+	/// <summary>
+	/// Base stage in the processing chain. The default process does nothing, and subclasses pass
+	/// input through unchanged when disabled.
+	/// </summary>
+	public abstract class Processor
+	{
+		public FileInfo[] AvailableLoops;
+
+
+
+		protected bool needs_processing;
+		public int inputLength;
+		public int outputLength;
+
+		protected short[] inputData;
+		protected short[] outputData;
+
+		protected float[] floatInputData;
+		protected float[] floatOutputData;
+
+		public bool enabled;
+
+		public Processor()
+		{
+			needs_processing = true;
+		}
+
+		public bool needsProcessing
+		{
+			get
+			{
+				return needs_processing;
+			}
+			set
+			{
+				needs_processing = value;
+			}
+		}
+
+		public short[] iData
+		{
+			get
+			{
+				return inputData;
+			}
+			set
+			{
+				inputData = value;
+			}
+		}
+		public short[] oData
+		{
+			get
+			{
+				return outputData;
+			}
+			set
+			{
+				outputData = value;
+			}
+		}
+
+		public float[] iFloatData
+		{
+			get
+			{
+				return floatInputData;
+			}
+			set
+			{
+				floatInputData = value;
+			}
+		}
+		public float[] oFloatData
+		{
+			get
+			{
+				return floatOutputData;
+			}
+			set
+			{
+				floatOutputData = value;
+			}
+		}
+
+		public virtual void process()
+		{
+		}
+	}
+
+	//////////////////
+	//	TEMPO PROCESSOR
+	/////////////////
+	public class TempoProcessor : Processor
+	{
+
+		private int approx_processedLoopLength;
+		private int bufferHeaderLength;
+		private bool preservePitch;
+		private float newLoopFactor;
+
+		public float NewLoopFactor
+		{
+			get
+			{
+				return newLoopFactor;
+			}
+			set
+			{
+				newLoopFactor = value;
+			}
+		}
+
+		public int ProcessedLoopLength
+		{
+			get
+			{
+				return approx_processedLoopLength;
+			}
+			set
+			{
+				approx_processedLoopLength = value;
+			}
+		}
+
+
+		public bool PreservePitch
+		{
+			get
+			{
+				return preservePitch;
+			}
+			set
+			{
+				preservePitch = value;
+			}
+		}
+
+		public TempoProcessor()
+		{
+			needs_processing = true;
+			preservePitch = false;
+		}
+
+		public override void process()
+		{
+			if (enabled)
+			{
+				needs_processing = false;
+				// The buffer size is set by the caller through ProcessedLoopLength and must cover
+				// inputLength * newLoopFactor plus the stretcher's overshoot.
+				outputData = new short[approx_processedLoopLength];
+				EffectChangeTempo changer = new EffectChangeTempo();
+
+				unsafe
+				{
+					fixed (short* ptrInput = &inputData[0])
+					{
+						fixed (short* ptrOut = &outputData[0])
+						{
+							// Converts the length factor into a tempo change in percent. Example:
+							// factor 1.25 gives 1/1.25*100-100 = -20.
+							float newTempo = (float)1.0 / (float)newLoopFactor * 100 - 100;
+							if (preservePitch)
+							{
+								changer.Process(ptrInput, 0, inputLength, ptrOut, newTempo);  // with PITCH
+							}
+							else
+							{
+								changer.ChangeRate(ptrInput, 0, inputLength, ptrOut, newTempo);
+							}
+							outputLength = Convert.ToInt32(inputLength * newLoopFactor);
+						}
+					}
+				}
+				return;
+			}
+			// When disabled, the output is the same array as the input, not a copy.
+			outputData = inputData;
+			outputLength = inputLength;
+		}
+	}
+
+	public class MangleProcessor : Processor
+	{
+		// meta data
+		private int numberOfChunks;
+		private int numberOfBeats;
+
+		private ArrayList chunkOrder;
+		private ArrayList waveChunks = new ArrayList();
+		public int NumberOfBeats
+		{
+			get
+			{
+				return numberOfBeats;
+			}
+			set
+			{
+				numberOfBeats = value;
+			}
+		}
+		private bool enableCrossFade;
+
+		private int loopPool;
+		public int LoopPool
+		{
+			get
+			{
+				return loopPool;
+			}
+			set
+			{
+				loopPool = value;
+			}
+		}
+		/// <summary>
+		/// A fixed seed makes the loops and slices picked from disk repeat the same sequence on
+		/// every run.
+		/// </summary>
+		private Random Rand = new Random(15511);
+
+		public int NumberOfChunks
+		{
+			get
+			{
+				return numberOfChunks;
+			}
+			set
+			{
+				numberOfChunks = value;
+			}
+		}
+
+
+		public ArrayList ChunkOrder
+		{
+			get
+			{
+				return chunkOrder;
+			}
+			set
+			{
+				chunkOrder = value;
+			}
+		}
+
+		public bool EnabledCrossFade
+		{
+			get
+			{
+				return enableCrossFade;
+			}
+			set
+			{
+				enableCrossFade = value;
+			}
+		}
+
+		private int chunkOffset = 0;
+		public int ChunkOffset
+		{
+			get
+			{
+				return chunkOffset;
+			}
+			set
+			{
+				chunkOffset = value;
+			}
+		}
+		private float crossFadePercentage = 0.5f;
+		public float CrossFadePercentage
+		{
+			get
+			{
+				return crossFadePercentage;
+			}
+			set
+			{
+				crossFadePercentage = value;
+			}
+		}
+
+		public MangleProcessor()
+		{
+			needs_processing = true;
+		}
+
+		public void clearWaveChunks()
+		{
+			waveChunks.Clear();
+			AvailableLoops = null;
+		}
+
+		public ArrayList WaveChunks { get { return waveChunks; } }
+
+		/// <summary>
+		/// Caps the pool at the number of .wav files. Loops are drawn with replacement, so
+		/// duplicates can occur, and they are kept until clearWaveChunks runs.
+		/// </summary>
+		public void setWaveChunkArray(int maxVal, string directory)
+		{
+			DirectoryInfo DInfo = new DirectoryInfo(directory);
+			FileInfo[] Files = DInfo.GetFiles("*.wav");
+			if (maxVal > Files.Length)
+			{
+				maxVal = Files.Length;
+			}
+
+			// reality checks
+			if (maxVal == 0 && enabled)
+			{
+				MessageBox.Show("could not find any loops in the loopdip directory!");
+			}
+
+			if (Files.Length < maxVal)
+			{
+				loopPool = Files.Length;
+			}
+			else
+			{
+				loopPool = maxVal;
+			}
+
+			if (AvailableLoops == null || AvailableLoops[0] == null)
+			{
+				AvailableLoops = new FileInfo[loopPool];
+				for (int i = 0; i < AvailableLoops.Length; i++)
+				{
+					AvailableLoops[i] = Files[Rand.Next(Files.Length)];
+				}
+
+
+			}
+			// Only slots marked FromDisk that don't yet have a chunk get a new random one, so
+			// existing picks stay.
+			for (int k = 0; k < ChunkOrder.Count; k++)
+			{
+				if (((chunkType)ChunkOrder[k]).FromDisk)
+				{
+					if (findOrder(k) == -1)
+						addChunk(Rand.Next(AvailableLoops.Length), k);
+				}
+			}
+		}
+
+		public void addChunk(int loopIndex, int chunkIndex)
+		{
+			waveChunk chunk = new waveChunk();
+			FileStream f2 = new System.IO.FileStream(AvailableLoops[loopIndex].FullName, System.IO.FileMode.Open);
+			BinaryReader reader = new System.IO.BinaryReader(f2);
+			headerInfo hdr = LoopSaver.ReadHeader(reader);
+			reader.Close();
+
+			if (hdr.numberOfBeats != 0)
+			{
+				chunk.estimatedNumberOfBeats = hdr.numberOfBeats;
+			}
+			else
+			{
+				// Used only when the header has no beat count. Each band doubles the size and the
+				// beat count. Files at 52920 bytes or less keep the default estimate.
+				if (hdr.dataLength > 3386880)
+				{
+					chunk.estimatedNumberOfBeats = 64;
+				}
+				else if (hdr.dataLength < 3386881 && hdr.dataLength > 1693440)
+				{
+					chunk.estimatedNumberOfBeats = 32;
+				}
+				else if (hdr.dataLength < 1693441 && hdr.dataLength > 846720)
+				{
+					chunk.estimatedNumberOfBeats = 16;
+				}
+				else if (hdr.dataLength < 846721 && hdr.dataLength > 423360)
+				{
+					chunk.estimatedNumberOfBeats = 8;
+				}
+				else if (hdr.dataLength < 423361 && hdr.dataLength > 211680)
+				{
+					chunk.estimatedNumberOfBeats = 4;
+				}
+				else if (hdr.dataLength < 211681 && hdr.dataLength > 105840)
+				{
+					chunk.estimatedNumberOfBeats = 2;
+				}
+				else if (hdr.dataLength < 105841 && hdr.dataLength > 52920)
+				{
+					chunk.estimatedNumberOfBeats = 1;
+				}
+			}
+			chunk.name = AvailableLoops[loopIndex].FullName;
+			chunk.size = hdr.dataLength;
+			// if actual loop is larger than what you want 
+			// it should increase the time to fit the size into the chunk...
+			chunk.timeFactor = ((float)outputLength / (float)chunk.size * 4 * ((float)((float)chunk.estimatedNumberOfBeats / (float)numberOfBeats)));
+			// Order is 1-based, and chunkNumber is 0-based.
+			chunk.chunkNumber = ((chunkType)ChunkOrder[chunkIndex]).Order - 1;
+			chunk.slotNumber = chunkIndex;
+			waveChunks.Add(chunk);
+		}
+
+		public int findChunk(int test)
+		{
+			int result = -1;
+			for (int i = 0; i < waveChunks.Count; i++)
+			{
+				waveChunk wChunk = (waveChunk)waveChunks[i];
+				if (wChunk.chunkNumber == test)
+				{
+					result = i;
+					break;
+				}
+			}
+			return result;
+		}
+
+		public int findOrder(int test)
+		{
+			int result = -1;
+			for (int i = 0; i < waveChunks.Count; i++)
+			{
+				waveChunk wChunk = (waveChunk)waveChunks[i];
+				if (wChunk.slotNumber == test)
+				{
+					result = i;
+					break;
+				}
+			}
+			return result;
+		}
+
+
+		/// <summary>
+		/// Chunk numbers wrap within 0..numberOfChunks-1.
+		/// </summary>
+		public void shiftChunksRight()
+		{
+			for (int i = 0; i < waveChunks.Count; i++)
+			{
+				waveChunk wChunk = (waveChunk)waveChunks[i];
+				if (wChunk.chunkNumber == numberOfChunks - 1)
+				{
+					wChunk.chunkNumber = 0;
+				}
+				else
+				{
+					wChunk.chunkNumber++;
+				}
+			}
+		}
+
+		public void shiftChunksLeft()
+		{
+			for (int j = 0; j < waveChunks.Count; j++)
+			{
+				waveChunk wChunk = (waveChunk)waveChunks[j];
+				if (wChunk.chunkNumber == 0)
+				{
+					wChunk.chunkNumber = numberOfChunks - 1;
+				}
+				else
+				{
+					wChunk.chunkNumber--;
+				}
+			}
+		}
+
+		public void prepareChunks()
+		{
+			for (int i = 0; i < waveChunks.Count; i++)
+			{
+				// Stereo 16-bit frames per slice, so each slice is amtToRead * 2 shorts.
+				long amtToRead = ((waveChunk)waveChunks[i]).size / numberOfChunks / 4;
+				// PREPARE OUTPUT DATA
+				FileStream f2;
+				BinaryReader reader;
+				try
+				{
+					f2 = new System.IO.FileStream(((waveChunk)waveChunks[i]).name, System.IO.FileMode.Open);
+					reader = new System.IO.BinaryReader(f2);
+				}
+				catch (Exception)
+				{
+					// The chunk is skipped with a message, so it keeps no data from this pass.
+					MessageBox.Show("Error: Trying to dip into loop " + ((waveChunk)waveChunks[i]).name + " failed.  Please ensure no other application is accessing that file.");
+					continue;
+				}
+
+				int orderNumber = ((waveChunk)waveChunks[i]).chunkNumber;
+				int chunkNumber;
+
+				chunkNumber = orderNumber;
+				// preData holds the slice just before this one. Slice 0 takes slice
+				// numberOfChunks-2 as its predecessor.
+				if (chunkNumber == 0)
+				{
+					f2.Seek(amtToRead * 4 * (numberOfChunks - 2) + chunkOffset, System.IO.SeekOrigin.Begin);
+				}
+				else
+				{
+					f2.Seek(amtToRead * 4 * (chunkNumber - 1) + chunkOffset, System.IO.SeekOrigin.Begin);
+				}
+				short[] tempPreData = new short[amtToRead * 2];
+				for (int v = 0; v < amtToRead * 2; v++)
+				{
+					tempPreData[v] = reader.ReadInt16();
+				}
+				waveChunk abc2 = ((waveChunk)waveChunks[i]);
+				// Stretched buffers get 30000 samples of headroom beyond the scaled length.
+				abc2.preData = new short[(int)(amtToRead * 2 * abc2.timeFactor + 30000)];
+
+				EffectChangeTempo changer = new EffectChangeTempo();
+				unsafe
+				{
+					fixed (short* ptrInput = &tempPreData[0])
+					{
+						fixed (short* ptrOut = &abc2.preData[0])
+						{
+							float newTempo = (float)1.0 / (float)abc2.timeFactor * 100 - 100;
+							changer.ChangeRate(ptrInput, 0, Convert.ToInt32(amtToRead), ptrOut, newTempo);
+						}
+					}
+				}
+				// For other slices, reading carries on straight after preData, which is already
+				// where this slice starts.
+				if (chunkNumber == 0)
+				{
+					f2.Seek(chunkOffset, System.IO.SeekOrigin.Begin);
+				}
+				{
+					short[] tempData = new short[amtToRead * 2];
+					for (int v = 0; v < amtToRead * 2; v++)
+					{
+
+						tempData[v] = reader.ReadInt16();
+					}
+					waveChunk abc = ((waveChunk)waveChunks[i]);
+
+					abc.data = new short[(int)(amtToRead * 2 * abc.timeFactor + 30000)];
+
+					changer = new EffectChangeTempo();
+					unsafe
+					{
+						fixed (short* ptrInput = &tempData[0])
+						{
+							fixed (short* ptrOut = &(abc.data[0]))
+							{
+								float newTempo = (float)1.0 / (float)abc.timeFactor * 100 - 100;
+								changer.ChangeRate(ptrInput, 0, Convert.ToInt32(amtToRead), ptrOut, newTempo);
+							}
+						}
+					}
+					f2.Close();
+				}
+			}
+		}
+		public void SwapChunks()
+		{
+		}
+	}
+
+	public class ReferenceLoopProcessor : Processor
+	{
+		protected float bpm;
+		protected short[] referenceInputData;
+		protected int volume;
+		protected float referenceBpm;
+		protected headerInfo hInfo;
+		public ReferenceLoopProcessor()
+		{
+			needs_processing = true;
+		}
+
+		public float ReferenceBpm
+		{
+			get
+			{
+				return referenceBpm;
+			}
+			set
+			{
+				referenceBpm = value;
+			}
+		}
+
+		public headerInfo HInfo
+		{
+			get
+			{
+				return hInfo;
+			}
+			set
+			{
+				hInfo = value;
+			}
+		}
+
+		public void setVolume(int v)
+		{
+			volume = v;
+		}
+
+		public float Bpm
+		{
+			get
+			{
+				return bpm;
+			}
+			set
+			{
+				bpm = value;
+			}
+		}
+
+		public short[] ReferenceInData
+		{
+			get
+			{
+				return referenceInputData;
+			}
+			set
+			{
+				referenceInputData = value;
+			}
+		}
+
+		public int Volume
+		{
+			get
+			{
+				return volume;
+			}
+			set
+			{
+				volume = value;
+			}
+		}
+		public override void process()
+		{
+			float newTempo = (float)referenceBpm / (float)bpm;
+			bool urgencyFactorPositive = false;
+			// A ratio over 2 on input longer than 2,500,000 skips the reference mix and passes
+			// input through.
+			if (newTempo > 2 && inputLength > 2500000)
+			{
+				urgencyFactorPositive = true;
+			}
+
+			if (enabled && !urgencyFactorPositive)
+			{
+				hInfo.conversionFactor = newTempo;
+				// 1) Expand buffer for matching loop
+				if (newTempo >= 1)
+				{
+					outputData = new short[Convert.ToInt32(inputLength * 2 * newTempo) + 10000];
+				}
+				else
+				{
+					// Slowing down (ratio below 1) grows the output by the inverse ratio plus a
+					// larger margin.
+					outputData = new short[(int)(inputLength * 2 * (1 / newTempo)) + 100000];
+				}
+				float tempoConversion = (float)1.0 / (float)newTempo * 100 - 100;
+
+				short[] outputDat = new short[outputData.Length];
+				EffectChangeTempo changer = new EffectChangeTempo();
+				unsafe
+				{
+					fixed (short* ptrInput = &referenceInputData[0])
+					{
+						fixed (short* ptrOut = &outputDat[0])
+						{
+							int startpoint = 0;
+							// When the reference is sped up, more input than inputLength is fed to
+							// the stretcher, scaled by the percentage.
+							if (tempoConversion >= 0)
+							{
+								if (inputLength < 60000)
+								{
+									startpoint = inputLength + Convert.ToInt32(tempoConversion * 600);
+								}
+								else
+								{
+									startpoint = inputLength + Convert.ToInt32(tempoConversion * 1300);
+								}
+							}
+							else
+							{
+								startpoint = inputLength;
+							}
+
+							changer.ChangeRate(ptrInput, 0, startpoint, ptrOut, tempoConversion);
+						}
+					}
+					// The main loop is mixed at 0.75. The reference level scales with volume, so
+					// volume 75 gives the same 0.75.
+					simpleMix(inputData, outputDat, (float)0.75, 0.75f * (volume / 75f), inputLength, ref outputData);
+				}
+				return;
+			}
+			outputData = iData;
+			outputLength = inputLength;
+		}
+		private void simpleMix(short[] channel1, float[] channel2, float level1, float level2, int length, ref short[] outBuffer)
+		{
+			for (int i = 0; i < length * 2; i++)
+			{
+				outBuffer[i] = Convert.ToInt16(channel1[i] * (level1) + ((channel2[i]) * 32767 * (level2)));
+			}
+		}
+		private void simpleMix(short[] channel1, short[] channel2, float level1, float level2, int length, ref short[] outBuffer)
+		{
+			int count = 0;
+			for (int i = 0; i < length * 2; i++)
+			{
+				// The sum is clamped to the Int16 range instead of wrapping.
+				int temp = Convert.ToInt32(channel1[i] * (level1) + ((channel2[count]) * (level2)));
+				if (temp > 0)
+				{
+					if (temp > 32767)
+					{
+						temp = 32767;
+					}
+				}
+				else
+				{
+					if (temp < -32768)
+					{
+						temp = -32768;
+					}
+				}
+				outBuffer[i] = (short)(temp);
+				count++;
+				// Restarts the reference read position after its stretched length, so a shorter
+				// reference repeats under the loop.
+				if (count > (hInfo.dataLength / 2) * referenceBpm / (float)bpm)
+				{
+					count = 0;
+				}
+			}
+		}
+	}
+}
