@@ -301,6 +301,29 @@ namespace MelneNia
 		public FRM_MelneNia()
 		{
 			InitializeComponent();
+			// The readers cap at 16777216 values.
+			this.SoundBank=new float[16777216];
+			this.SoundBankMono=new float[16777216/2];
+			this.SimplifiedSoundBank=new float[16777216/20+1];
+			this.ReferenceSoundBank=new short[16777216];
+			this.bmMain=new Bitmap(PB_WavePainter.Width, PB_WavePainter.Height);
+			this.bmStart=new Bitmap(PB_Start.Width, PB_Start.Height);
+			this.bmEnd=new Bitmap(PB_End.Width, PB_End.Height);
+			this.bmMainStart=new Bitmap(PB_StartMain.Width, PB_StartMain.Height);
+			this.bmMainEnd=new Bitmap(PB_EndMain.Width, PB_EndMain.Height);
+			this.wholeSong=new Bitmap(PB_WholeSong.Width, PB_WholeSong.Height);
+			// The Mangler window's own defaults: slots 1..16 in order, none reversed or dipped.
+			this.ManglerSequence=new int[16];
+			for(int i=0;i<16;i++)
+				this.ManglerSequence[i]=i+1;
+			this.ManglerReversal=new bool[16];
+			this.ManglerIsDip=new bool[16];
+			this.NumberOfSlots=16;
+			this.MaxLoopsDipped=4;
+			this.SlotCrossFade=50;
+			// Not shown until PB_Mangler opens a window of its own.
+			this.FRM_Mangler=new Mangler();
+			this.convertBPM=(float)System.Convert.ToDouble(this.TB_ConvertBPM.Text);
 		}
 
 
@@ -2174,8 +2197,8 @@ namespace MelneNia
 			this.dipLoopDirectory = this.installPath+"\\LoopDips";
 			this.DefaultDipFolder = this.installPath+"\\LoopDips";
 			this.referenceLoopPath = this.installPath+"\\ReferenceLoops\\ref_loop1.wav";
-			this.checkButtonOn=new Bitmap(installPath+"\\images\\radio_on.png");
-			this.checkButtonOff=new Bitmap(installPath+"\\images\\radio_off.png");
+			this.checkButtonOn=new Bitmap(Path.Combine(installPath, "images", "radio_on.png"));
+			this.checkButtonOff=new Bitmap(Path.Combine(installPath, "images", "radio_off.png"));
 			this.OFD_BrowseWaveFile.InitialDirectory = this.installPath+"\\MySongs";
 			this.OFD_ChooseWav.InitialDirectory = this.installPath+"\\MySongs";
 			this.FBD_SaveFolder.SelectedPath = this.installPath+"\\SavedLoops";
@@ -2187,10 +2210,8 @@ namespace MelneNia
 
 			if(File.Exists(installPath+"\\settings.bin"))
 			{
-				IFormatter formatter=new BinaryFormatter();
-				// Deserialisation is limited by SettingsBinder to this assembly's own types;
-				// anything else throws SerializationException.
-				formatter.Binder=new SettingsBinder();
+				// Settings writes this file with XmlSerializer, so it is read back the same way.
+				System.Xml.Serialization.XmlSerializer formatter=new System.Xml.Serialization.XmlSerializer(typeof(MelneNia.Settings.LoopXSettings));
 				Stream setStream=new FileStream(installPath+"\\settings.bin", FileMode.Open, FileAccess.Read, FileShare.Read);
 				MelneNia.Settings.LoopXSettings settingsObject=(MelneNia.Settings.LoopXSettings)formatter.Deserialize(setStream);
 				setStream.Close();
@@ -2222,6 +2243,7 @@ namespace MelneNia
 				this.StretchHardAmount=3000;
 				this.referenceLoopLevel=80;
 				this.USE_PEAKFILE=true;
+				this.BaseFileName="";
 			}
 
 			string s="";
@@ -2259,82 +2281,82 @@ namespace MelneNia
 
 
 
-			newScanOn=new Bitmap(installPath+"\\images\\newScan_btn2.png");
-			newScanOff=new Bitmap(installPath+"\\images\\newScan_btn.png");
+			newScanOn=new Bitmap(Path.Combine(installPath, "images", "newScan_btn2.png"));
+			newScanOff=new Bitmap(Path.Combine(installPath, "images", "newScan_btn.png"));
 
-			scanForwardOn=new Bitmap(installPath+"\\images\\scanFwd_btn2.png");
-			scanForwardOff=new Bitmap(installPath+"\\images\\scanFwd_btn.png");
+			scanForwardOn=new Bitmap(Path.Combine(installPath, "images", "scanFwd_btn2.png"));
+			scanForwardOff=new Bitmap(Path.Combine(installPath, "images", "scanFwd_btn.png"));
 
-			selectOn=new Bitmap(installPath+"\\images\\select_btn.png");
-			selectOff=new Bitmap(installPath+"\\images\\select_btn2.png");
+			selectOn=new Bitmap(Path.Combine(installPath, "images", "select_btn.png"));
+			selectOff=new Bitmap(Path.Combine(installPath, "images", "select_btn2.png"));
 
-			scanForBreaksOn=new Bitmap(installPath+"\\images\\scanForBreaks_btn.png");
-			scanForBreaksOff=new Bitmap(installPath+"\\images\\scanForBreaks_btn2.png");
+			scanForBreaksOn=new Bitmap(Path.Combine(installPath, "images", "scanForBreaks_btn.png"));
+			scanForBreaksOff=new Bitmap(Path.Combine(installPath, "images", "scanForBreaks_btn2.png"));
 
-			pinchSoftOn=new Bitmap(installPath+"\\images\\pinchSoft_btn.png");
-			pinchSoftOff=new Bitmap(installPath+"\\images\\pinchSoft_btn2.png");
+			pinchSoftOn=new Bitmap(Path.Combine(installPath, "images", "pinchSoft_btn.png"));
+			pinchSoftOff=new Bitmap(Path.Combine(installPath, "images", "pinchSoft_btn2.png"));
 
-			stretchSoftOn=new Bitmap(installPath+"\\images\\stretchSoft_btn.png");
-			stretchSoftOff=new Bitmap(installPath+"\\images\\stretchSoft_btn2.png");
+			stretchSoftOn=new Bitmap(Path.Combine(installPath, "images", "stretchSoft_btn.png"));
+			stretchSoftOff=new Bitmap(Path.Combine(installPath, "images", "stretchSoft_btn2.png"));
 
-			pinchHardOn=new Bitmap(installPath+"\\images\\pinchHard_btn.png");
-			pinchHardOff=new Bitmap(installPath+"\\images\\pinchHard_btn2.png");
+			pinchHardOn=new Bitmap(Path.Combine(installPath, "images", "pinchHard_btn.png"));
+			pinchHardOff=new Bitmap(Path.Combine(installPath, "images", "pinchHard_btn2.png"));
 
-			stretchHardOn=new Bitmap(installPath+"\\images\\stretchHard_btn.png");
-			stretchHardOff=new Bitmap(installPath+"\\images\\stretchHard_btn2.png");
+			stretchHardOn=new Bitmap(Path.Combine(installPath, "images", "stretchHard_btn.png"));
+			stretchHardOff=new Bitmap(Path.Combine(installPath, "images", "stretchHard_btn2.png"));
 
-			saveLoopOn=new Bitmap(installPath+"\\images\\saveLoop_btn2.png");
-			saveLoopOff=new Bitmap(installPath+"\\images\\saveLoop_btn.png");
+			saveLoopOn=new Bitmap(Path.Combine(installPath, "images", "saveLoop_btn2.png"));
+			saveLoopOff=new Bitmap(Path.Combine(installPath, "images", "saveLoop_btn.png"));
 
-			saveDirOn=new Bitmap(installPath+"\\images\\saveDir_btn2.png");
-			saveDirOff=new Bitmap(installPath+"\\images\\saveDir_btn.png");
+			saveDirOn=new Bitmap(Path.Combine(installPath, "images", "saveDir_btn2.png"));
+			saveDirOff=new Bitmap(Path.Combine(installPath, "images", "saveDir_btn.png"));
 
-			settingsOn=new Bitmap(installPath+"\\images\\settings_btn2.png");
-			settingsOff=new Bitmap(installPath+"\\images\\settings_btn.png");
+			settingsOn=new Bitmap(Path.Combine(installPath, "images", "settings_btn2.png"));
+			settingsOff=new Bitmap(Path.Combine(installPath, "images", "settings_btn.png"));
 
-			helpOn=new Bitmap(installPath+"\\images\\help_btn2.png");
-			helpOff=new Bitmap(installPath+"\\images\\help_btn.png");
+			helpOn=new Bitmap(Path.Combine(installPath, "images", "help_btn2.png"));
+			helpOff=new Bitmap(Path.Combine(installPath, "images", "help_btn.png"));
 
-			minus10Up=new Bitmap(installPath+"\\images\\min10frames_btn.png");
-			minus10Down=new Bitmap(installPath+"\\images\\min10frames_btn2.png");
+			minus10Up=new Bitmap(Path.Combine(installPath, "images", "min10frames_btn.png"));
+			minus10Down=new Bitmap(Path.Combine(installPath, "images", "min10frames_btn2.png"));
 
-			minusFrameUp=new Bitmap(installPath+"\\images\\min1frame_btn.png");
-			minusFrameDown=new Bitmap(installPath+"\\images\\min1frame_btn2.png");
+			minusFrameUp=new Bitmap(Path.Combine(installPath, "images", "min1frame_btn.png"));
+			minusFrameDown=new Bitmap(Path.Combine(installPath, "images", "min1frame_btn2.png"));
 
-			minus2Up=new Bitmap(installPath+"\\images\\min2beats_btn.png");
-			minus2Down=new Bitmap(installPath+"\\images\\min2beats_btn2.png");
+			minus2Up=new Bitmap(Path.Combine(installPath, "images", "min2beats_btn.png"));
+			minus2Down=new Bitmap(Path.Combine(installPath, "images", "min2beats_btn2.png"));
 
-			minus1Up=new Bitmap(installPath+"\\images\\min1beat_btn.png");
-			minus1Down=new Bitmap(installPath+"\\images\\min1beat_btn2.png");
+			minus1Up=new Bitmap(Path.Combine(installPath, "images", "min1beat_btn.png"));
+			minus1Down=new Bitmap(Path.Combine(installPath, "images", "min1beat_btn2.png"));
 
-			minusHardUp=new Bitmap(installPath+"\\images\\minHcustom_btn.png");
-			minusHardDown=new Bitmap(installPath+"\\images\\minHcustom_btn2.png");
+			minusHardUp=new Bitmap(Path.Combine(installPath, "images", "minHcustom_btn.png"));
+			minusHardDown=new Bitmap(Path.Combine(installPath, "images", "minHcustom_btn2.png"));
 
-			minusSoftUp=new Bitmap(installPath+"\\images\\minScustom_btn.png");
-			minusSoftDown=new Bitmap(installPath+"\\images\\minScustom_btn2.png");
+			minusSoftUp=new Bitmap(Path.Combine(installPath, "images", "minScustom_btn.png"));
+			minusSoftDown=new Bitmap(Path.Combine(installPath, "images", "minScustom_btn2.png"));
 
-			plusSoftUp=new Bitmap(installPath+"\\images\\pluScustom_btn.png");
-			plusSoftDown=new Bitmap(installPath+"\\images\\pluScustom_btn2.png");
+			plusSoftUp=new Bitmap(Path.Combine(installPath, "images", "pluScustom_btn.png"));
+			plusSoftDown=new Bitmap(Path.Combine(installPath, "images", "pluScustom_btn2.png"));
 
-			plusHardUp=new Bitmap(installPath+"\\images\\pluHcustom_btn.png");
-			plusHardDown=new Bitmap(installPath+"\\images\\pluHcustom_btn2.png");
+			plusHardUp=new Bitmap(Path.Combine(installPath, "images", "pluHcustom_btn.png"));
+			plusHardDown=new Bitmap(Path.Combine(installPath, "images", "pluHcustom_btn2.png"));
 
-			plus1Up=new Bitmap(installPath+"\\images\\plu1beat_btn.png");
-			plus1Down=new Bitmap(installPath+"\\images\\plu1beat_btn2.png");
+			plus1Up=new Bitmap(Path.Combine(installPath, "images", "plu1beat_btn.png"));
+			plus1Down=new Bitmap(Path.Combine(installPath, "images", "plu1beat_btn2.png"));
 
-			plus2Up=new Bitmap(installPath+"\\images\\plu2beats_btn.png");
-			plus2Down=new Bitmap(installPath+"\\images\\plu2beats_btn2.png");
+			plus2Up=new Bitmap(Path.Combine(installPath, "images", "plu2beats_btn.png"));
+			plus2Down=new Bitmap(Path.Combine(installPath, "images", "plu2beats_btn2.png"));
 
-			plusFrameUp=new Bitmap(installPath+"\\images\\plu1frame_btn.png");
-			plusFrameDown=new Bitmap(installPath+"\\images\\plu1frame_btn2.png");
+			plusFrameUp=new Bitmap(Path.Combine(installPath, "images", "plu1frame_btn.png"));
+			plusFrameDown=new Bitmap(Path.Combine(installPath, "images", "plu1frame_btn2.png"));
 
-			plus10Up=new Bitmap(installPath+"\\images\\plu10frames_btn.png");
-			plus10Down=new Bitmap(installPath+"\\images\\plu10frames_btn2.png");
+			plus10Up=new Bitmap(Path.Combine(installPath, "images", "plu10frames_btn.png"));
+			plus10Down=new Bitmap(Path.Combine(installPath, "images", "plu10frames_btn2.png"));
 
-			playUp=new Bitmap(installPath+"\\images\\play_btn.png");
-			playDown=new Bitmap(installPath+"\\images\\play_btn2.png");
-			stopUp=new Bitmap(installPath+"\\images\\stop_btn.png");
-			stopDown=new Bitmap(installPath+"\\images\\stop_btn2.png");
+			playUp=new Bitmap(Path.Combine(installPath, "images", "play_btn.png"));
+			playDown=new Bitmap(Path.Combine(installPath, "images", "play_btn2.png"));
+			stopUp=new Bitmap(Path.Combine(installPath, "images", "stop_btn.png"));
+			stopDown=new Bitmap(Path.Combine(installPath, "images", "stop_btn2.png"));
 
 			// This raises only the UI thread, which also runs the slot timer ticks.
 			System.Threading.Thread.CurrentThread.Priority=System.Threading.ThreadPriority.AboveNormal;
@@ -2763,7 +2785,7 @@ namespace MelneNia
 		private string getFilename(string pathAndFilename)
 		{
 			string filename="";
-			int position=pathAndFilename.LastIndexOf("\\");
+			int position=pathAndFilename.LastIndexOf(Path.DirectorySeparatorChar);
 			// The result keeps the leading backslash, and a path without one yields an empty
 			// string.
 			if(position!=-1)
@@ -3801,7 +3823,7 @@ namespace MelneNia
 			// Opening a .chm by path relies on ProcessStartInfo.UseShellExecute, which defaults to
 			// true in .NET Framework.
 			Process process=new Process();
-			process.StartInfo.FileName=installPath+"\\loopx.chm";
+			process.StartInfo.FileName=Path.Combine(installPath, "loopx.chm");
 			process.Start();
 		}
 	}

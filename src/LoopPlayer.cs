@@ -40,7 +40,7 @@ namespace MelneNia
 		private static extern bool PlaySound(String pszSound, IntPtr hMod, SoundFlags sf);
 
 		[DllImport("winmm.dll", SetLastError = true)]
-		private static extern bool PlaySound(IntPtr ptr, SoundFlags sf);
+		private static extern bool PlaySound(IntPtr ptr, IntPtr hMod, SoundFlags sf);
 
 
 		public FRM_MelneNia that;
@@ -51,21 +51,34 @@ namespace MelneNia
 
 		public void StopLoop()
 		{
-			PlaySound(IntPtr.Zero, SoundFlags.SND_PURGE);
+			PlaySound(IntPtr.Zero, IntPtr.Zero, SoundFlags.SND_PURGE);
 		}
 
 		/// <summary>
 		/// Builds the whole processing chain and starts looped asynchronous playback of the result
-		/// from memory.
+		/// from memory, slots in their own order.
+		/// </summary>
+		public void PlayLoop()
+		{
+			PlayLoopFrom(0);
+		}
+
+		/// <summary>
+		/// The same chain with the last slot first, so playback starts near the end.
 		/// </summary>
 		public void PlayLoopNearEnd()
+		{
+			PlayLoopFrom(that.NumberOfSlots - 1);
+		}
+
+		private void PlayLoopFrom(int firstSlot)
 		{
 			bool specialShortLoopFlag = false;
 			bool enabledFlag = that.manglerProcessor.enabled;
 			// The mangler is forced on while the chain is built, and the caller's setting is
 			// restored just before playback.
 			that.manglerProcessor.enabled = true;
-			PlaySound(IntPtr.Zero, SoundFlags.SND_PURGE);
+			PlaySound(IntPtr.Zero, IntPtr.Zero, SoundFlags.SND_PURGE);
 
 			that.CalculateCurrentBPM();
 			float bpmScale = that.currentBPM / that.convertBPM;
@@ -77,39 +90,16 @@ namespace MelneNia
 			that.manglerProcessor.NumberOfChunks = that.NumberOfSlots;
 
 			ArrayList chunkorder = new ArrayList();
-			// The last slot goes first and the rest follow in order, so the order is rotated by
-			// one slot.
-			if (enabledFlag)
+			// Slots are taken from firstSlot on, wrapping round to slot 0. With the mangler off
+			// every slot plays its own slice forwards.
+			for (int k = 0; k < that.NumberOfSlots; k++)
 			{
-				chunkType Chunk1 = new chunkType();
-				Chunk1.Reverse = that.ManglerReversal[that.NumberOfSlots - 1];
-				Chunk1.FromDisk = that.ManglerIsDip[that.NumberOfSlots - 1];
-				Chunk1.Order = that.ManglerSequence[that.NumberOfSlots - 1];
-				chunkorder.Add(Chunk1);
-				for (int i = 0; i < that.NumberOfSlots - 1; i++)
-				{
-					chunkType Chunk = new chunkType();
-					Chunk.Reverse = that.ManglerReversal[i];
-					Chunk.FromDisk = that.ManglerIsDip[i];
-					Chunk.Order = that.ManglerSequence[i];
-					chunkorder.Add(Chunk);
-				}
-			}
-			else
-			{
-				chunkType defaultChunk1 = new chunkType();
-				defaultChunk1.Reverse = false;
-				defaultChunk1.FromDisk = false;
-				defaultChunk1.Order = that.NumberOfSlots;
-				chunkorder.Add(defaultChunk1);
-				for (int i = 0; i < that.NumberOfSlots - 1; i++)
-				{
-					chunkType defaultChunk = new chunkType();
-					defaultChunk.Reverse = false;
-					defaultChunk.FromDisk = false;
-					defaultChunk.Order = i + 1;
-					chunkorder.Add(defaultChunk);
-				}
+				int i = (firstSlot + k) % that.NumberOfSlots;
+				chunkType Chunk = new chunkType();
+				Chunk.Reverse = enabledFlag && that.ManglerReversal[i];
+				Chunk.FromDisk = enabledFlag && that.ManglerIsDip[i];
+				Chunk.Order = enabledFlag ? that.ManglerSequence[i] : i + 1;
+				chunkorder.Add(Chunk);
 			}
 			that.manglerProcessor.NumberOfBeats = that.LoopLength;
 			that.manglerProcessor.ChunkOrder = chunkorder;
@@ -211,7 +201,7 @@ namespace MelneNia
 			// With SND_MEMORY and SND_ASYNC, winmm keeps reading this address while the sound
 			// plays, so _tlut must stay at the same place in memory until StopLoop is called.
 			that.ptrData = Marshal.UnsafeAddrOfPinnedArrayElement(_tlut, 0);
-			if (!PlaySound(that.ptrData, SoundFlags.SND_ASYNC | SoundFlags.SND_MEMORY | SoundFlags.SND_LOOP))
+			if (!PlaySound(that.ptrData, IntPtr.Zero, SoundFlags.SND_ASYNC | SoundFlags.SND_MEMORY | SoundFlags.SND_LOOP))
 			{
 				throw new Exception("Unable to find specified sound file or default Windows sound");
 			}

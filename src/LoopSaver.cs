@@ -351,7 +351,7 @@ namespace MelneNia
         public string getSaveName()
         {
             string returned = that.FBD_SaveFolder.SelectedPath + "\\";
-            int position = that.outputFile.LastIndexOf("\\") + 1;
+            int position = that.outputFile.LastIndexOf(Path.DirectorySeparatorChar) + 1;
             string namePart = that.outputFile.Substring(position, that.outputFile.Length - position);
             if (that.BaseFileName!="")
             {
@@ -375,7 +375,7 @@ namespace MelneNia
         /// </summary>
         public string getBaseName()
         {
-            int position = that.outputFile.LastIndexOf("\\") + 1;
+            int position = that.outputFile.LastIndexOf(Path.DirectorySeparatorChar) + 1;
             string namePart = that.outputFile.Substring(position);
             string newNamePart = namePart.Substring(0, namePart.Length - 4);
             newNamePart = newNamePart + "_cut_loop_";
@@ -387,7 +387,7 @@ namespace MelneNia
         /// </summary>
         public string getSaveNameNoPath(string baseName)
         {
-            int position = that.outputFile.LastIndexOf("\\") + 1;
+            int position = that.outputFile.LastIndexOf(Path.DirectorySeparatorChar) + 1;
 
             string namePart = that.outputFile.Substring(position);
             string newNamePart = namePart.Substring(0, namePart.Length - 4);

@@ -1156,7 +1156,7 @@ namespace MelneNia
 			TB_Slot15.Text = "15";
 			TB_Slot16.Text = "16";
 
-			imageFolder = ((FRM_MelneNia)ParentForm).installPath + @"\Images\";
+			imageFolder = Path.Combine(((FRM_MelneNia)ParentForm).installPath, "images");
 
 			SetControlStates();
 			isLoading = false;
@@ -1169,25 +1169,25 @@ namespace MelneNia
 			DefaultTemplateFolder = ((FRM_MelneNia)ParentForm).DefaultTemplateFolder;
 			
 			//Create Bitmaps
-			ledOn = new Bitmap(imageFolder + @"\btn_on.png");
-			ledOff = new Bitmap(imageFolder + @"\btn_off.png");
-			ledReverse = new Bitmap(imageFolder + @"\btn_reverse.png");
-			resetOn = new Bitmap(imageFolder + @"\reset_btn.png");
-			resetOff = new Bitmap(imageFolder + @"\reset_btn2.png");
-			randomOn = new Bitmap(imageFolder + @"\random_btn.png");
-			randomOff = new Bitmap(imageFolder + @"\random_btn2.png");
-			configureOn = new Bitmap(imageFolder + @"\configure_btn.png");
-			configureOff = new Bitmap(imageFolder + @"\configure_btn2.png");
-			loopDipOn = new Bitmap(imageFolder + @"\loopdip_btn.png");
-			loopDipOff = new Bitmap(imageFolder + @"\loopdip_btn2.png");
-			saveOn = new Bitmap(imageFolder + @"\save_btn2.png");
-			saveOff = new Bitmap(imageFolder + @"\save_btn.png");
-			settingsOn = new Bitmap(imageFolder + @"\settings_btn2.png");
-			settingsOff = new Bitmap(imageFolder + @"\settings_btn.png");
-			playOn = new Bitmap(imageFolder + @"\play_btn.png");
-			playOff = new Bitmap(imageFolder + @"\play_btn2.png");
-			stopOn = new Bitmap(imageFolder + @"\stop_btn.png");
-			stopOff = new Bitmap(imageFolder + @"\stop_btn2.png");
+			ledOn = new Bitmap(Path.Combine(imageFolder, "btn_on.png"));
+			ledOff = new Bitmap(Path.Combine(imageFolder, "btn_off.png"));
+			ledReverse = new Bitmap(Path.Combine(imageFolder, "btn_reverse.png"));
+			resetOn = new Bitmap(Path.Combine(imageFolder, "reset_btn.png"));
+			resetOff = new Bitmap(Path.Combine(imageFolder, "reset_btn2.png"));
+			randomOn = new Bitmap(Path.Combine(imageFolder, "random_btn.png"));
+			randomOff = new Bitmap(Path.Combine(imageFolder, "random_btn2.png"));
+			configureOn = new Bitmap(Path.Combine(imageFolder, "configure_btn.png"));
+			configureOff = new Bitmap(Path.Combine(imageFolder, "configure_btn2.png"));
+			loopDipOn = new Bitmap(Path.Combine(imageFolder, "loopdip_btn.png"));
+			loopDipOff = new Bitmap(Path.Combine(imageFolder, "loopdip_btn2.png"));
+			saveOn = new Bitmap(Path.Combine(imageFolder, "save_btn2.png"));
+			saveOff = new Bitmap(Path.Combine(imageFolder, "save_btn.png"));
+			settingsOn = new Bitmap(Path.Combine(imageFolder, "settings_btn2.png"));
+			settingsOff = new Bitmap(Path.Combine(imageFolder, "settings_btn.png"));
+			playOn = new Bitmap(Path.Combine(imageFolder, "play_btn.png"));
+			playOff = new Bitmap(Path.Combine(imageFolder, "play_btn2.png"));
+			stopOn = new Bitmap(Path.Combine(imageFolder, "stop_btn.png"));
+			stopOff = new Bitmap(Path.Combine(imageFolder, "stop_btn2.png"));
 
 
 			DisplayControls(NumberOfSlots);
@@ -1516,7 +1516,7 @@ namespace MelneNia
 			slotNumber--;
 			if(!SlotIsDip[slotNumber])
 			{
-				Bitmap dip = new Bitmap(imageFolder + @"\slotDip.png");
+				Bitmap dip = new Bitmap(Path.Combine(imageFolder, "slotDip.png"));
 				((PictureBox)sender).Image = dip;
 				// Both arrays are written because a template load can leave SlotIsDip and the
 				// parent's ManglerIsDip as different arrays.
@@ -1525,7 +1525,7 @@ namespace MelneNia
 			}
 			else
 			{
-				Bitmap play = new Bitmap(imageFolder + @"\slotPlay.png");
+				Bitmap play = new Bitmap(Path.Combine(imageFolder, "slotPlay.png"));
 				((PictureBox)sender).Image = play;
 				SlotIsDip[slotNumber] = false;
 				((FRM_MelneNia)ParentForm).ManglerIsDip[slotNumber] = false;
@@ -1572,12 +1572,12 @@ namespace MelneNia
 			{
 				if(SlotIsDip[i])
 				{
-					Bitmap dip = new Bitmap(imageFolder + @"\slotDip.png");
+					Bitmap dip = new Bitmap(Path.Combine(imageFolder, "slotDip.png"));
 					((PictureBox)SlotType[i]).Image = dip;
 				}
 				else
 				{
-					Bitmap play = new Bitmap(imageFolder + @"\slotPlay.png");
+					Bitmap play = new Bitmap(Path.Combine(imageFolder, "slotPlay.png"));
 					((PictureBox)SlotType[i]).Image = play;
 				}
 
@@ -1709,7 +1709,7 @@ namespace MelneNia
 				// Strips the folder and the four-character ".xtf". Example: "C:\T\abc.xtf" has
 				// length 12 and its last backslash at 4, so Substring(5, 12 - 1 - 4 - 4 = 3) gives
 				// "abc".
-				int ind = templates[i].LastIndexOf(@"\");
+				int ind = templates[i].LastIndexOf(Path.DirectorySeparatorChar);
 				int length = templates[i].Length;
 				string template = templates[i].Substring(ind + 1, length - 1 - ind - 4);
 				CM_Template.Items.Add(template);
