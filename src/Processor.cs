@@ -331,7 +331,7 @@ namespace MelneNia
 				loopPool = maxVal;
 			}
 
-			if (AvailableLoops == null || AvailableLoops[0] == null)
+			if (AvailableLoops == null || AvailableLoops.Length == 0)
 			{
 				AvailableLoops = new FileInfo[loopPool];
 				for (int i = 0; i < AvailableLoops.Length; i++)
@@ -566,6 +566,123 @@ namespace MelneNia
 		}
 		public void SwapChunks()
 		{
+		}
+
+		/// <summary>
+		/// The first 22 shorts of the output (44 bytes) are left for the WAV header LoopPlayer
+		/// writes over them.
+		/// </summary>
+		private const int headerShorts = 22;
+
+		/// <summary>
+		/// Writes the loop as 16-bit stereo after the header shorts. Slot k takes the k-th of
+		/// numberOfChunks equal parts of the output and plays slice Order-1 of the loop, backwards
+		/// when Reverse, or the prepared chunk of slot k when FromDisk (a dip slot with no chunk
+		/// plays its loop slice instead). With crossfade on, the last CrossFadePercentage of each
+		/// slot fades out while the next slot's lead-in fades in, so every slot still starts on
+		/// its boundary at full level. Disabled, the loop is copied as it is.
+		/// </summary>
+		public override void process()
+		{
+			// LoopSaver reads up to (outputLength + 22) * 2 shorts, so the buffer covers that.
+			outputData = new short[(headerShorts + Math.Max(inputLength, outputLength)) * 2];
+			if (!enabled)
+			{
+				for (int i = 0; i < Math.Min(inputLength, outputLength) * 2; i++)
+				{
+					outputData[headerShorts + i] = toShort(floatInputData[i]);
+				}
+				return;
+			}
+
+			waveChunk[] dips = new waveChunk[numberOfChunks];
+			for (int k = 0; k < numberOfChunks; k++)
+			{
+				int index = findOrder(k);
+				if (((chunkType)chunkOrder[k]).FromDisk && index != -1 && ((waveChunk)waveChunks[index]).data != null)
+				{
+					dips[k] = (waveChunk)waveChunks[index];
+				}
+			}
+
+			for (int k = 0; k < numberOfChunks; k++)
+			{
+				int slotStart = (int)((long)k * outputLength / numberOfChunks);
+				int slotLength = (int)((long)(k + 1) * outputLength / numberOfChunks) - slotStart;
+				int fadeLength = 0;
+				if (enableCrossFade)
+				{
+					fadeLength = Math.Min(slotLength, (int)(slotLength * crossFadePercentage));
+				}
+				// The last slot fades into slot 0, since the output plays in a loop.
+				int next = (k + 1) % numberOfChunks;
+				for (int i = 0; i < slotLength; i++)
+				{
+					for (int channel = 0; channel < 2; channel++)
+					{
+						float sample = slotSample(k, dips[k], i, channel);
+						if (i >= slotLength - fadeLength)
+						{
+							float gain = (float)(i - (slotLength - fadeLength) + 1) / (fadeLength + 1);
+							sample = sample * (1 - gain) + slotSample(next, dips[next], i - slotLength, channel) * gain;
+						}
+						outputData[headerShorts + (slotStart + i) * 2 + channel] = toShort(sample);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// One sample of what a slot plays at frame i, counted from the slot's start. A negative i
+		/// gives the slot's lead-in, what comes just before it in its source: the loop frames
+		/// before the slice (after it, when reversed), or the end of preData for a dip chunk.
+		/// </summary>
+		private float slotSample(int slot, waveChunk dip, int i, int channel)
+		{
+			if (dip != null)
+			{
+				short[] source = dip.data;
+				if (i < 0)
+				{
+					// preData holds the dipped loop's previous slice, stretched like data; its
+					// stretched length is the part before the 30000 samples of headroom.
+					source = dip.preData;
+					i += (int)(dip.size / numberOfChunks / 4 * dip.timeFactor);
+				}
+				if (i < 0 || i * 2 + channel >= source.Length)
+				{
+					return 0;
+				}
+				return source[i * 2 + channel] / 32767f;
+			}
+
+			chunkType chunk = (chunkType)chunkOrder[slot];
+			long frame;
+			if (chunk.Reverse)
+			{
+				frame = (long)chunk.Order * inputLength / numberOfChunks - 1 - i;
+			}
+			else
+			{
+				frame = (long)(chunk.Order - 1) * inputLength / numberOfChunks + i;
+			}
+			// Reading past either end of a slice carries on into its neighbours, round the loop.
+			frame = (frame % inputLength + inputLength) % inputLength;
+			return floatInputData[frame * 2 + channel];
+		}
+
+		private static short toShort(float sample)
+		{
+			float scaled = sample * 32767;
+			if (scaled > 32767)
+			{
+				scaled = 32767;
+			}
+			else if (scaled < -32768)
+			{
+				scaled = -32768;
+			}
+			return Convert.ToInt16(scaled);
 		}
 	}
 
