@@ -306,12 +306,6 @@ namespace MelneNia
 			this.SoundBankMono=new float[16777216/2];
 			this.SimplifiedSoundBank=new float[16777216/20+1];
 			this.ReferenceSoundBank=new short[16777216];
-			this.bmMain=new Bitmap(PB_WavePainter.Width, PB_WavePainter.Height);
-			this.bmStart=new Bitmap(PB_Start.Width, PB_Start.Height);
-			this.bmEnd=new Bitmap(PB_End.Width, PB_End.Height);
-			this.bmMainStart=new Bitmap(PB_StartMain.Width, PB_StartMain.Height);
-			this.bmMainEnd=new Bitmap(PB_EndMain.Width, PB_EndMain.Height);
-			this.wholeSong=new Bitmap(PB_WholeSong.Width, PB_WholeSong.Height);
 			// The Mangler window's own defaults: slots 1..16 in order, none reversed or dipped.
 			this.ManglerSequence=new int[16];
 			for(int i=0;i<16;i++)
@@ -2126,7 +2120,13 @@ namespace MelneNia
 			this.tempoHasChanged=false;
 
 
-			
+			// The boxes have their scaled size by now, and the bitmaps take it.
+			this.bmMain=new Bitmap(PB_WavePainter.Width, PB_WavePainter.Height);
+			this.bmStart=new Bitmap(PB_Start.Width, PB_Start.Height);
+			this.bmEnd=new Bitmap(PB_End.Width, PB_End.Height);
+			this.bmMainStart=new Bitmap(PB_StartMain.Width, PB_StartMain.Height);
+			this.bmMainEnd=new Bitmap(PB_EndMain.Width, PB_EndMain.Height);
+			this.wholeSong=new Bitmap(PB_WholeSong.Width, PB_WholeSong.Height);
 			this.bitmapMain=this.bmMain;
 			this.bitmapStartLoop=this.bmStart;
 			this.bitmapEndLoop=this.bmEnd;

@@ -312,7 +312,6 @@ namespace MelneNia
             _ = new short[that.convertBufferSize / 2 + that.LoopSampleLength * 2];
             byte[] header = WriteHeader();
             string fn = getSaveName();
-            that.LoopSampleLength *= 2;
             FileInfo f = new FileInfo(fn);
             DialogResult dr;
 
@@ -322,6 +321,7 @@ namespace MelneNia
                 if (dr == DialogResult.No)
                     return;
             }
+            that.LoopSampleLength *= 2;
             // FileMode.Create truncates an existing file, so this must stay after the overwrite
             // prompt.
             FileStream fileCreator = new FileStream(fn, FileMode.Create);

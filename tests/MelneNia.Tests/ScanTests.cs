@@ -1,0 +1,163 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using MelneNia;
+using Xunit;
+
+/// <summary>Finding the loop: New Scan, Scan Forward, Scan for Breaks, loop length.</summary>
+public class ScanTests
+{
+	static void AssertNearClick(long frame, double bpm)
+	{
+		double beat = 60.0 / bpm * 44100;
+		double offset = frame % beat;
+		Assert.True(offset < 1000 || offset > beat - 1000, "frame " + frame + " is " + offset + " frames past a click");
+	}
+
+	[Fact]
+	public void NewScanFindsTheTempoAndALoopOfEightBeatsAndPlaysIt()
+	{
+		string song = Songs.Clicks("clicks120.wav", 60, 120);
+		File.Delete(Path.ChangeExtension(song, "xpf"));
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(song);
+			Assert.True(File.Exists(Path.ChangeExtension(song, "xpf")));
+			Assert.InRange(double.Parse(w.Control("LB_DetectedBPM").Text), 119.5, 120.5);
+			Assert.InRange(w.Form.LoopSampleLength, 176400 - 800, 176400 + 800);
+			AssertNearClick(w.Form.frame, 120);
+			Assert.True(File.Exists(MainWindow.Played));
+			Assert.True(w.Control("PB_Play").Visible);
+		}
+	}
+
+	[Theory]
+	[InlineData(95)]
+	[InlineData(140)]
+	public void NewScanFindsOtherTempos(double bpm)
+	{
+		string song = Songs.Clicks("clicks" + bpm + ".wav", 60, bpm);
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(song);
+			Assert.InRange(w.Form.currentBPM, bpm - 0.5, bpm + 0.5);
+			AssertNearClick(w.Form.frame, bpm);
+		}
+	}
+
+	[Fact]
+	public void NewScanOfAnMp3WritesAWaveBesideItAndScansIt()
+	{
+		string wav = Songs.Clicks("clicks120.wav", 60, 120);
+		string mp3 = Path.Combine(Songs.Folder, "mp3song.mp3");
+		File.Delete(Path.ChangeExtension(mp3, "wav"));
+		File.Delete(Path.ChangeExtension(mp3, "xpf"));
+		if (!File.Exists(mp3))
+			System.Diagnostics.Process.Start("lame", "--quiet -b 192 " + wav + " " + mp3).WaitForExit();
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(mp3);
+			Assert.True(File.Exists(Path.ChangeExtension(mp3, "wav")));
+			Assert.InRange(w.Form.currentBPM, 119.5, 120.5);
+			Assert.InRange(w.Form.LoopSampleLength, 176400 - 800, 176400 + 800);
+		}
+	}
+
+	[Fact]
+	public void ShortAndUnsupportedSongsAreRefused()
+	{
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(Songs.Clicks("short5.wav", 5, 120));
+			Assert.StartsWith("This file is shorter than 10 seconds", w.Dialogs.Last);
+			w.NewScan(Songs.Clicks("mono.wav", 20, 120, 1));
+			Assert.StartsWith("Loop-X only supports stereo 44.1 KHz", w.Dialogs.Last);
+			w.NewScan(Songs.Clicks("rate48k.wav", 20, 120, 2, 48000));
+			Assert.StartsWith("Loop-X only supports stereo 44.1 KHz", w.Dialogs.Last);
+			Assert.False(w.Control("PB_Play").Visible);
+		}
+	}
+
+	[Fact]
+	public void AFifteenSecondSongScans()
+	{
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(Songs.Clicks("clicks15s.wav", 15, 120));
+			Assert.InRange(w.Form.currentBPM, 119.5, 120.5);
+			AssertNearClick(w.Form.frame, 120);
+		}
+	}
+
+	[Fact]
+	public void ScanForwardLandsOnALaterClickAndRefusesNearTheEnd()
+	{
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(Songs.Clicks("clicks120.wav", 60, 120));
+			long start = w.Form.frame;
+			w.Click("PB_ScanForward_Click");
+			Assert.True(w.Form.frame >= start, "scan forward went back from " + start + " to " + w.Form.frame);
+			AssertNearClick(w.Form.frame, 120);
+			w.Form.frame = w.Form.totalSampleCount - 44100 * 30;
+			w.Click("PB_ScanForward_Click");
+			Assert.StartsWith("Too close to the end of the file to scan", w.Dialogs.Last);
+		}
+	}
+
+	[Fact]
+	public void ScanForBreaksMovesToWhereTheClicksStop()
+	{
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(Songs.Clicks("break.wav", 60, 120, 2, 44100, 30, 36));
+			w.Click("PB_ScanForBreaks_Click");
+			Assert.InRange(w.Form.frame, 30 * 44100 - 44100, 30 * 44100 + 44100);
+		}
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(Songs.Clicks("clicks120.wav", 60, 120));
+			w.Dialogs.Reply(DialogResult.No);
+			w.Click("PB_ScanForBreaks_Click");
+			Assert.StartsWith("could not find any breaks.. continue from beginning of file?", w.Dialogs.Last);
+		}
+	}
+
+	[Fact]
+	public void LoopLengthTakesBeatsAndRefusesOthers()
+	{
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(Songs.Clicks("clicks120.wav", 60, 120));
+			int eight = w.Form.LoopSampleLength;
+			TextBox length = w.Get<TextBox>("TB_LoopLength");
+			length.Text = "16";
+			w.Call("TB_LoopLength_Validating", length, new System.ComponentModel.CancelEventArgs());
+			Assert.Equal(16, w.Form.LoopLength);
+			Assert.InRange(w.Form.LoopSampleLength, eight * 2 - 1, eight * 2 + 1);
+			length.Text = "x";
+			w.Call("TB_LoopLength_Validating", length, new System.ComponentModel.CancelEventArgs());
+			Assert.Equal("Please enter a numeric value", w.Dialogs.Last);
+			length.Text = "0";
+			w.Call("TB_LoopLength_Validating", length, new System.ComponentModel.CancelEventArgs());
+			Assert.Equal("Beats must be greater than 0!", w.Dialogs.Last);
+			Assert.Equal(16, w.Form.LoopLength);
+		}
+	}
+
+	[Fact]
+	public void ScanAllFilesLogsTheTemposOfEachWave()
+	{
+		// The folder is installPath+"loops", beside the install folder.
+		string loops = MainWindow.InstallPath + "loops";
+		Directory.CreateDirectory(loops);
+		File.Copy(Songs.Clicks("clicks120.wav", 60, 120), Path.Combine(loops, "a.wav"), true);
+		using (MainWindow w = new MainWindow())
+		{
+			w.Click("BN_ScanAllFiles_Click");
+			string log = File.ReadAllText(w.Form.logFile);
+			Assert.Contains("a.wav, detected bassBPM=", log);
+			Assert.Contains("Total Files = 1", log);
+		}
+	}
+}
