@@ -448,8 +448,8 @@ namespace MelneNia
 
 			if(fs.Length < offset * 8 +480000)
 			{
-				iters = offset * 8 + 480000 - (int)fs.Length;
-				iters /= 16;
+				iters = (int)fs.Length - offset * 8;
+				iters /= 8;
 			}
 
 			
@@ -487,8 +487,8 @@ namespace MelneNia
 
 			if(fs.Length < offset * 8 +480000)
 			{
-				iters = offset * 8 + 480000 - (int)fs.Length;
-				iters /= 16;
+				iters = (int)fs.Length - offset * 8;
+				iters /= 8;
 			}
 
 			for(int j = 0; j < iters; j ++)

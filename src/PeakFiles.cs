@@ -41,6 +41,9 @@ namespace MelneNia
 			{
 				return;
 			}
+			// SeekToDataChunk stops before the data chunk's 4-byte size. Skipping it keeps the
+			// size from being read as the first frame, where it could pose as the loudest peak.
+			r.ReadInt32();
 
 			FileStream f2 = new FileStream(pName, FileMode.Create);
 			BinaryWriter w = new BinaryWriter(f2);
@@ -105,7 +108,18 @@ namespace MelneNia
 
 		private static void ProgressUpdater(Object stateInfo)
 		{
-			FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value = val;
+			// The bar belongs to the window's thread: changed from this worker thread, its
+			// painting races under Mono, so a new value is handed to that thread.
+			ProgressBar bar = FRM_MelneNia.FRM_ProgressBarModal.PB_Generic;
+			if (bar.IsHandleCreated && bar.Value != (int)stateInfo)
+			{
+				bar.BeginInvoke(new WaitCallback(SetProgress), new object[] { stateInfo });
+			}
+		}
+
+		public static void SetProgress(Object value)
+		{
+			FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value = (int)value;
 		}
 
 		/// <summary>
@@ -171,7 +185,9 @@ namespace MelneNia
 
 		/// <summary>
 		/// Returns false only when the peak file for fileName is missing. Otherwise returns true,
-		/// with start and breakLength both 0 when no break lies past startPoint.
+		/// with start and breakLength both 0 when no break lies past startPoint. startPoint is a
+		/// frame; start comes back in 50-frame units (start * 50 is the frame) and breakLength in
+		/// peak records of PEAK_STEP frames.
 		/// </summary>
 		public bool findBreaks(string fileName, long startPoint, out long start, out long breakLength)
 		{
@@ -192,9 +208,9 @@ namespace MelneNia
 				for (offset = 0.00f; threadcount == 0 && offset < 0.35f; offset += 0.05f)
 				{
 					max = 0;
-					// Converts startPoint into the same units as start, which is record index
-					// times 2.
-					int actualStart = (int)((startPoint * 2) / that.PEAK_STEP);
+					// startPoint is a frame. start is given in 50-frame units, which the callers
+					// multiply by 50 to get a frame, so startPoint is compared in those units too.
+					int actualStart = (int)(startPoint / 50);
 					f2.Seek(0, 0);
 					//find maximum size;
 					for (int i = 0; i < length / 8; i++)
@@ -229,7 +245,8 @@ namespace MelneNia
 							{
 								if (TabooBreak)
 								{
-									start = (i - minmargin) * 2;
+									// Record index to 50-frame units: a record holds PEAK_STEP frames.
+									start = (long)(i - minmargin) * that.PEAK_STEP / 50;
 									breakLength = (int)(minmargin);
 									minmargin = 0;
 									TabooBreak = false;

@@ -70,6 +70,9 @@ public class ScanTests
 		{
 			w.NewScan(Songs.Clicks("short5.wav", 5, 120));
 			Assert.StartsWith("This file is shorter than 10 seconds", w.Dialogs.Last);
+		}
+		using (MainWindow w = new MainWindow())
+		{
 			w.NewScan(Songs.Clicks("mono.wav", 20, 120, 1));
 			Assert.StartsWith("Loop-X only supports stereo 44.1 KHz", w.Dialogs.Last);
 			w.NewScan(Songs.Clicks("rate48k.wav", 20, 120, 2, 48000));
@@ -151,12 +154,20 @@ public class ScanTests
 		// The folder is installPath+"loops", beside the install folder.
 		string loops = MainWindow.InstallPath + "loops";
 		Directory.CreateDirectory(loops);
-		File.Copy(Songs.Clicks("clicks120.wav", 60, 120), Path.Combine(loops, "a.wav"), true);
+		// The tool reads the data length at bytes 108 to 111, where a LIST chunk of 60 bytes
+		// before the data puts it, and the samples from byte 114 on, so a chunk follows the data.
+		int channels;
+		string wav = Songs.Write(Path.Combine(loops, "a.wav"), Songs.Read(Songs.Clicks("clicks120.wav", 60, 120), out channels), 2, 44100, 60);
+		using (FileStream f = new FileStream(wav, FileMode.Append))
+			f.Write(new byte[] { (byte)'J', (byte)'U', (byte)'N', (byte)'K', 0, 0, 0, 0 }, 0, 8);
 		using (MainWindow w = new MainWindow())
 		{
 			w.Click("BN_ScanAllFiles_Click");
 			string log = File.ReadAllText(w.Form.logFile);
-			Assert.Contains("a.wav, detected bassBPM=", log);
+			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(log, @"a\.wav, detected bassBPM= ([0-9.]+).* detected highBPM= ([0-9.]+)");
+			Assert.True(m.Success, log);
+			Assert.InRange(double.Parse(m.Groups[1].Value), 119, 121);
+			Assert.InRange(double.Parse(m.Groups[2].Value), 119, 121);
 			Assert.Contains("Total Files = 1", log);
 		}
 	}

@@ -43,12 +43,13 @@ public static class Songs
 		return Write(path, data, channels, rate);
 	}
 
-	public static string Write(string path, short[] data, int channels, int rate)
+	/// <summary>Writes a WAV file; a LIST chunk of listBytes goes before the data when above 0.</summary>
+	public static string Write(string path, short[] data, int channels, int rate, int listBytes = 0)
 	{
 		using (BinaryWriter w = new BinaryWriter(File.Create(path)))
 		{
 			w.Write("RIFF".ToCharArray());
-			w.Write(36 + data.Length * 2);
+			w.Write(36 + (listBytes > 0 ? 8 + listBytes : 0) + data.Length * 2);
 			w.Write("WAVEfmt ".ToCharArray());
 			w.Write(16);
 			w.Write((short)1);
@@ -57,6 +58,12 @@ public static class Songs
 			w.Write(rate * channels * 2);
 			w.Write((short)(channels * 2));
 			w.Write((short)16);
+			if (listBytes > 0)
+			{
+				w.Write("LIST".ToCharArray());
+				w.Write(listBytes);
+				w.Write(new byte[listBytes]);
+			}
 			w.Write("data".ToCharArray());
 			w.Write(data.Length * 2);
 			foreach (short s in data)
