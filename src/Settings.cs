@@ -237,7 +237,7 @@ namespace MelneNia
             this.TB_ReferenceLoopVolume.Name = "TB_ReferenceLoopVolume";
             this.TB_ReferenceLoopVolume.Size = new System.Drawing.Size(32, 20);
             this.TB_ReferenceLoopVolume.TabIndex = 11;
-            this.TB_ReferenceLoopVolume.Text = "100";
+            this.TB_ReferenceLoopVolume.Text = "80";
             this.TB_ReferenceLoopVolume.Validating += new System.ComponentModel.CancelEventHandler(this.TB_ReferenceLoopVolume_Validating);
             // 
             // BN_RestoreDefaults

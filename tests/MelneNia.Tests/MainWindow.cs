@@ -21,7 +21,12 @@ public class MainWindow : IDisposable
 	public Dialogs Dialogs = new Dialogs();
 	public Exception LoadStop;
 
-	public MainWindow()
+	public MainWindow() : this(true)
+	{
+	}
+
+	/// <summary>A fresh install when fresh, else what the last window left (settings.bin, default.xtf).</summary>
+	public MainWindow(bool fresh)
 	{
 		Environment.SetEnvironmentVariable("WINMM_PLAYSOUND_FILE", Played);
 		foreach (string folder in new string[] { "LoopDips", "ManglerTemplates", "SavedLoops", "MySongs" })
@@ -32,7 +37,8 @@ public class MainWindow : IDisposable
 			Directory.CreateDirectory(path);
 		}
 		foreach (string file in new string[] { "settings.bin", "default.xtf", "playsound.wav", "bpmdata.bin" })
-			File.Delete(Path.Combine(InstallPath, file));
+			if (fresh || file == "playsound.wav")
+				File.Delete(Path.Combine(InstallPath, file));
 		this.Form = new FRM_MelneNia();
 		// Windows Forms hands an exception thrown in Load to ThreadException.
 		ThreadExceptionEventHandler stop = delegate(object sender, ThreadExceptionEventArgs e) { this.LoadStop = e.Exception; };
@@ -60,6 +66,7 @@ public class MainWindow : IDisposable
 	public void Click(string handler)
 	{
 		Call(handler, this.Form, EventArgs.Empty);
+		this.Dialogs.Check();
 	}
 
 	public T Get<T>(string field)
@@ -129,6 +136,8 @@ public class Dialogs : IDisposable
 	readonly Queue<KeyValuePair<CommonDialog, string>> paths = new Queue<KeyValuePair<CommonDialog, string>>();
 	readonly List<KeyValuePair<Type, Action<Form>>> handlers = new List<KeyValuePair<Type, Action<Form>>>();
 	readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+	readonly Dictionary<Form, DateTime> waiting = new Dictionary<Form, DateTime>();
+	Exception failure;
 	static readonly Type MessageBoxForm = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 
 	public Dialogs()
@@ -154,6 +163,15 @@ public class Dialogs : IDisposable
 		this.handlers.Add(new KeyValuePair<Type, Action<Form>>(typeof(T), delegate(Form f) { handler((T)f); }));
 	}
 
+	/// <summary>Throws what went wrong while a dialog was answered, once the handler is back.</summary>
+	public void Check()
+	{
+		Exception e = this.failure;
+		this.failure = null;
+		if (e != null)
+			throw new Exception("while a dialog was open", e);
+	}
+
 	public string Last
 	{
 		get { return this.Messages.Count == 0 ? null : this.Messages[this.Messages.Count - 1]; }
@@ -163,40 +181,75 @@ public class Dialogs : IDisposable
 	{
 		foreach (Form f in MainWindow.OpenForms())
 		{
-			if (!f.Visible || !f.Modal)
+			if (!f.Visible || !f.Modal || f is ProgressBarModal)
 				continue;
-			if (f.GetType() == MessageBoxForm)
+			try
 			{
-				this.Messages.Add((string)MessageBoxForm.GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
-				f.DialogResult = this.answers.Count > 0 ? this.answers.Dequeue() : DialogResult.OK;
-				return;
+				if (Answer(f))
+					continue;
 			}
-			for (int i = 0; i < this.handlers.Count; i++)
+			catch (Exception e)
 			{
-				if (this.handlers[i].Key.IsInstanceOfType(f))
-				{
-					Action<Form> handler = this.handlers[i].Value;
-					this.handlers.RemoveAt(i);
-					handler(f);
-					return;
-				}
+				this.failure = e;
+				f.Close();
 			}
-			if (this.paths.Count > 0 && f == typeof(CommonDialog).GetField("form", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.paths.Peek().Key))
+			// A dialog nobody answers is closed after a while, so a test fails instead of hanging.
+			if (!this.waiting.ContainsKey(f))
+				this.waiting[f] = DateTime.Now;
+			else if (DateTime.Now - this.waiting[f] > TimeSpan.FromSeconds(20))
 			{
-				KeyValuePair<CommonDialog, string> next = this.paths.Dequeue();
-				if (next.Key is FolderBrowserDialog)
-				{
-					((FolderBrowserDialog)next.Key).SelectedPath = next.Value;
-					f.DialogResult = DialogResult.OK;
-				}
-				else
-				{
-					Private<ComboBox>(next.Key, "fileNameComboBox").Text = next.Value;
-					Private<Button>(next.Key, "openSaveButton").PerformClick();
-				}
-				return;
+				this.failure = new Exception("unanswered " + f.GetType().Name + " " + f.Text);
+				f.Close();
 			}
 		}
+	}
+
+	bool Answer(Form f)
+	{
+		if (f.GetType() == MessageBoxForm)
+		{
+			this.Messages.Add((string)MessageBoxForm.GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
+			f.DialogResult = this.answers.Count > 0 ? this.answers.Dequeue() : DialogResult.OK;
+			return true;
+		}
+		for (int i = 0; i < this.handlers.Count; i++)
+		{
+			if (this.handlers[i].Key.IsInstanceOfType(f))
+			{
+				Action<Form> handler = this.handlers[i].Value;
+				this.handlers.RemoveAt(i);
+				// Run after this tick, so message boxes the handler brings up are answered too.
+				f.BeginInvoke((MethodInvoker)delegate
+				{
+					try
+					{
+						handler(f);
+					}
+					catch (Exception e)
+					{
+						this.failure = e;
+						f.Close();
+					}
+				});
+				return true;
+			}
+		}
+		if (this.paths.Count > 0 && f == typeof(CommonDialog).GetField("form", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.paths.Peek().Key))
+		{
+			KeyValuePair<CommonDialog, string> next = this.paths.Dequeue();
+			if (next.Key is FolderBrowserDialog)
+			{
+				((FolderBrowserDialog)next.Key).SelectedPath = next.Value;
+				f.DialogResult = DialogResult.OK;
+			}
+			else
+			{
+				Private<ComboBox>(next.Key, "fileNameComboBox").Text = next.Value;
+				Private<Button>(next.Key, "openSaveButton").PerformClick();
+			}
+			return true;
+		}
+		return false;
 	}
 
 	static T Private<T>(object o, string name)
