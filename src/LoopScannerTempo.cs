@@ -27,15 +27,12 @@ namespace MelneNia
 		/// grid (spacing multiples included) are fitted by least squares to give the beat length
 		/// to a fraction of a record. The result is folded into 70 to 185 BPM.
 		///
-		/// Returns 0, and never throws for it, when the file is missing, the offset lies past the
-		/// end, the range is silent, or fewer than two spacings agree.
+		/// Returns 0, and never throws for it, when the offset lies past the end, the range is
+		/// silent, or fewer than two spacings agree.
 		/// </summary>
 		public double Scan2(string peakFile, bool useWindow, int offset, int window, out int greatestFactor, int tolerance)
 		{
 			greatestFactor = 0;
-
-			if(!File.Exists(peakFile))
-				return 0;
 
 			// Records of the rise measure looked back over, and records a new peak must wait
 			// after the last one (about 0.18 s, above 300 BPM).

@@ -221,4 +221,18 @@ public class PlayTests
 			Assert.True(File.Exists(MainWindow.Played));
 		}
 	}
+
+	[Fact]
+	public void PlayNearEndStartsWithTheLastSlot()
+	{
+		using (MainWindow w = Scanned())
+		{
+			int slot = w.Form.LoopSampleLength / 16;
+			w.Click("BN_PlayNearEnd_Click");
+			int frames;
+			// The last slice holds no click, so the first comes with slice 0, one slot in.
+			Assert.InRange(PlayedClicks(out frames)[0], slot - 5, slot + 20);
+			Assert.Equal(14, w.Form.TimerSlot);
+		}
+	}
 }

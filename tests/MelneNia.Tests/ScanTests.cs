@@ -154,12 +154,8 @@ public class ScanTests
 		// The folder is installPath+"loops", beside the install folder.
 		string loops = MainWindow.InstallPath + "loops";
 		Directory.CreateDirectory(loops);
-		// The tool reads the data length at bytes 108 to 111, where a LIST chunk of 60 bytes
-		// before the data puts it, and the samples from byte 114 on, so a chunk follows the data.
 		int channels;
-		string wav = Songs.Write(Path.Combine(loops, "a.wav"), Songs.Read(Songs.Clicks("clicks120.wav", 60, 120), out channels), 2, 44100, 60);
-		using (FileStream f = new FileStream(wav, FileMode.Append))
-			f.Write(new byte[] { (byte)'J', (byte)'U', (byte)'N', (byte)'K', 0, 0, 0, 0 }, 0, 8);
+		Songs.Write(Path.Combine(loops, "a.wav"), Songs.Read(Songs.Clicks("clicks120.wav", 60, 120), out channels), 2, 44100, 60);
 		using (MainWindow w = new MainWindow())
 		{
 			w.Click("BN_ScanAllFiles_Click");
@@ -169,6 +165,21 @@ public class ScanTests
 			Assert.InRange(double.Parse(m.Groups[1].Value), 119, 121);
 			Assert.InRange(double.Parse(m.Groups[2].Value), 119, 121);
 			Assert.Contains("Total Files = 1", log);
+		}
+	}
+
+	[Fact]
+	public void BrowseLoadsAWaveIntoTheSoundBanks()
+	{
+		int channels;
+		string wav = Songs.Write(Path.Combine(Songs.Folder, "browse.wav"), Songs.Read(Songs.Clicks("clicks15s.wav", 15, 120), out channels), 2, 44100, 60);
+		using (MainWindow w = new MainWindow())
+		{
+			w.Dialogs.File(w.Get<OpenFileDialog>("OFD_BrowseWaveFile"), wav);
+			w.Click("BN_Browse_Click");
+			Assert.Equal(wav + " Loaded!", w.Control("LB_FileStatus").Text);
+			// The data length read at bytes 108 to 111 is the whole song's.
+			Assert.Equal(15 * 44100 * 2 / 20, w.Form.simpleLength);
 		}
 	}
 }

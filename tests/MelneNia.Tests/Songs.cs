@@ -43,13 +43,17 @@ public static class Songs
 		return Write(path, data, channels, rate);
 	}
 
-	/// <summary>Writes a WAV file; a LIST chunk of listBytes goes before the data when above 0.</summary>
+	/// <summary>
+	/// Writes a WAV file. With listBytes above 0, a LIST chunk that long goes before the data
+	/// and an empty JUNK chunk after it: the layout of the hidden tools' files, whose data
+	/// length is at bytes 108 to 111 when listBytes is 60, and which read from byte 114 on.
+	/// </summary>
 	public static string Write(string path, short[] data, int channels, int rate, int listBytes = 0)
 	{
 		using (BinaryWriter w = new BinaryWriter(File.Create(path)))
 		{
 			w.Write("RIFF".ToCharArray());
-			w.Write(36 + (listBytes > 0 ? 8 + listBytes : 0) + data.Length * 2);
+			w.Write(36 + (listBytes > 0 ? 16 + listBytes : 0) + data.Length * 2);
 			w.Write("WAVEfmt ".ToCharArray());
 			w.Write(16);
 			w.Write((short)1);
@@ -68,6 +72,11 @@ public static class Songs
 			w.Write(data.Length * 2);
 			foreach (short s in data)
 				w.Write(s);
+			if (listBytes > 0)
+			{
+				w.Write("JUNK".ToCharArray());
+				w.Write(0);
+			}
 		}
 		return path;
 	}
