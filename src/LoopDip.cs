@@ -621,7 +621,9 @@ namespace MelneNia
 
 		private void BN_Cancel_Click(object sender, System.EventArgs e)
 		{
-			this.Close();
+			// Ends the dialog without validating the slot boxes, which Mono does on Close and
+			// the empty boxes of slots without a dip refuse.
+			this.DialogResult = DialogResult.Cancel;
 		}
 
 		private void LV_LoopsDipped_DoubleClick(object sender, System.EventArgs e)
@@ -665,7 +667,7 @@ namespace MelneNia
 			this.associateSlot(this.TB_Slot15,14);
 			this.associateSlot(this.TB_Slot16,15);
 
-			this.Close();
+			this.DialogResult = DialogResult.OK;
 		}
 
 		private void BN_LoopDip_Click(object sender, System.EventArgs e)

@@ -280,8 +280,9 @@ namespace MelneNia
 			if(!that.testMode)
 			{
 				// Busy-waits until the progress form exists, because it is written to just below.
+				// Its bar is set through PeakFiles.ProgressUpdater, on the bar's own thread.
 				while(FRM_MelneNia.FRM_ProgressBarModal == null){}
-				FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value = 10;
+				PeakFiles.ProgressUpdater(10);
 			}
 		
 			FileInfo fi = new FileInfo(outputFile);
@@ -339,7 +340,7 @@ namespace MelneNia
 
 			if(!that.testMode)
 			{
-				FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value = 55;
+				PeakFiles.ProgressUpdater(55);
 			}
 
 			// Starts 100 frames before that peak, clamped at the file start.
@@ -374,7 +375,7 @@ namespace MelneNia
 			{
 				myBPM = Scan2(prs, true, decFix + (int)offset, 1000, out greatestFactor, 14);
 				if(FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value < 96)
-					FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value += 5;
+					PeakFiles.ProgressUpdater(FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value + 5);
 				// A greatestFactor above 2 from the coarse pass selects 8 as the last argument of
 				// the wide pass; otherwise 18 is used.
 				if(greatestFactor > 2)
@@ -382,7 +383,7 @@ namespace MelneNia
 				else
 					myBPM = Scan2(prs, true, decFix + (int)offset, 6000, out greatestFactor, 18);
 				if(FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value < 91)
-					FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value += 10;
+					PeakFiles.ProgressUpdater(FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value + 10);
 				decFix += 3500000;
 
 				if(decFix > 25000000)

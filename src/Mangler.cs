@@ -163,8 +163,8 @@ namespace MelneNia
 		public Mangler(int[] _SlotSequence, bool[] _SlotIsReversed, bool[] _SlotIsDip, object _parent)
 		{
 			// The three arrays are kept by reference, not copied. Every edit made in this window
-			// therefore lands in the caller's arrays, until a template load replaces these fields
-			// with new arrays.
+			// therefore lands in the caller's arrays; default.xtf and template loads replace these
+			// fields with new arrays and hand those to the caller too.
 			ReversalLeds = _SlotIsReversed;
 			SlotIsDip = _SlotIsDip;	
 			SlotSequence = _SlotSequence;
@@ -1161,10 +1161,6 @@ namespace MelneNia
 			SetControlStates();
 			isLoading = false;
 
-			// The list is filled from the folder the constructor copied from the parent, before
-			// default.xtf can change DefaultTemplateFolder.
-			FillTemplateDD();
-
 			DefaultDipFolder = ((FRM_MelneNia)ParentForm).DefaultDipFolder;
 			DefaultTemplateFolder = ((FRM_MelneNia)ParentForm).DefaultTemplateFolder;
 			
@@ -1291,6 +1287,8 @@ namespace MelneNia
 				((FRM_MelneNia)ParentForm).ManglerIsDip = SlotIsDip;
 				((FRM_MelneNia)ParentForm).ManglerSequence = SlotSequence;
 			}
+			// The list is filled from the template folder in use, which default.xtf may have set.
+			FillTemplateDD();
 		}
 
 		private void BN_Clear_Click(object sender, System.EventArgs e)
@@ -1489,7 +1487,7 @@ namespace MelneNia
 				int index = Convert.ToInt32(((TextBox)SequenceList[slotNumber]).Text) - 1;
 				int found = ((FRM_MelneNia)ParentForm).manglerProcessor.findChunk(index);
 				string name = ((waveChunk)((FRM_MelneNia)ParentForm).manglerProcessor.WaveChunks[found]).name;
-				MessageBox.Show("Slot " + slotNumber + " dips from " + name);
+				MessageBox.Show("Slot " + (slotNumber + 1) + " dips from " + name);
 			}
 
 			return;
@@ -1518,8 +1516,8 @@ namespace MelneNia
 			{
 				Bitmap dip = new Bitmap(Path.Combine(imageFolder, "slotDip.png"));
 				((PictureBox)sender).Image = dip;
-				// Both arrays are written because a template load can leave SlotIsDip and the
-				// parent's ManglerIsDip as different arrays.
+				// Both arrays are written; SlotIsDip and the parent's ManglerIsDip are one array
+				// while the window is open.
 				SlotIsDip[slotNumber] = true;
 				((FRM_MelneNia)ParentForm).ManglerIsDip[slotNumber] = true;
 			}
@@ -1647,8 +1645,9 @@ namespace MelneNia
 		public void SlotValidating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// Skipped once Mangler_Closed has set isClosing, so no prompt or cancel happens while
-			// the window shuts down.
-			if(!isClosing)
+			// the window shuts down, and for boxes hidden above NumberOfSlots, which Mono
+			// validates with the rest when the window closes.
+			if(!isClosing && ((TextBox)sender).Visible)
 			{
 				// The Integer style admits surrounding whitespace and a leading sign; an empty box
 				// fails here. e.Cancel keeps focus in the box, which has been cleared.
@@ -2021,6 +2020,9 @@ namespace MelneNia
 				((FRM_MelneNia)ParentForm).DefaultDipFolder = DefaultDipFolder;
 				((FRM_MelneNia)ParentForm).DefaultTemplateFolder = DefaultTemplateFolder;
 				((FRM_MelneNia)ParentForm).SlotCrossFade = SlotCrossFade;
+				((FRM_MelneNia)ParentForm).ManglerReversal = ReversalLeds;
+				((FRM_MelneNia)ParentForm).ManglerIsDip = SlotIsDip;
+				((FRM_MelneNia)ParentForm).ManglerSequence = SlotSequence;
 
 				
 				return;
@@ -2279,8 +2281,7 @@ namespace MelneNia
 		private void PB_LoopDip_Click(object sender, System.EventArgs e)
 		{
 			bool LoopDip = false;
-			// Checks the parent's ManglerIsDip, which after a template load may differ from
-			// SlotIsDip.
+			// Checks the parent's ManglerIsDip, the same array as SlotIsDip.
 			for(int i = 0; i < ((FRM_MelneNia)ParentForm).NumberOfSlots; i++)
 				if( ((FRM_MelneNia)ParentForm).ManglerIsDip[i])
 					LoopDip = true;

@@ -498,7 +498,9 @@ namespace MelneNia
 		{
 			if(FBD_TemplateFolder.ShowDialog() == DialogResult.OK)
 			{
-				this.TB_DefaultTemplateFolder.Text = this.FBD_TemplateFolder.SelectedPath;
+				// The mangler joins file names to this folder by plain concatenation, so it keeps
+				// the separator the dialog leaves off.
+				this.TB_DefaultTemplateFolder.Text = this.FBD_TemplateFolder.SelectedPath + System.IO.Path.DirectorySeparatorChar;
 			}
 		}
 	}

@@ -41,7 +41,6 @@ namespace MelneNia
 				float[] buffer = new float[8192];
 				int got = 0;
 				int index = 0;
-				int shown = -1;
 				long dataLength = 0;
 
 				// Source frame k is held in aL/aR and frame k+1 in bL/bR. Output frames are taken
@@ -68,12 +67,7 @@ namespace MelneNia
 								percent = 100;
 							if(percent < 0)
 								percent = 0;
-							// Handed to the bar's own thread, as PeakFiles does.
-							if(percent != shown && modal.PB_Generic.IsHandleCreated)
-							{
-								modal.PB_Generic.BeginInvoke(new WaitCallback(PeakFiles.SetProgress), new object[] { percent });
-								shown = percent;
-							}
+							PeakFiles.ProgressUpdater(percent);
 						}
 					}
 					bL = buffer[index];

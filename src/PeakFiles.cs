@@ -106,7 +106,7 @@ namespace MelneNia
 			return 0;
 		}
 
-		private static void ProgressUpdater(Object stateInfo)
+		public static void ProgressUpdater(Object stateInfo)
 		{
 			// The bar belongs to the window's thread: changed from this worker thread, its
 			// painting races under Mono, so a new value is handed to that thread.
@@ -117,7 +117,7 @@ namespace MelneNia
 			}
 		}
 
-		public static void SetProgress(Object value)
+		private static void SetProgress(Object value)
 		{
 			FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value = (int)value;
 		}

@@ -441,20 +441,21 @@ namespace MelneNia
 
 
 		/// <summary>
-		/// Chunk numbers wrap within 0..numberOfChunks-1.
+		/// Moves each dipped chunk to the next (or previous) slot with its slot, wrapping within
+		/// 0..numberOfChunks-1; chunkNumber, the slice of the dipped loop, stays.
 		/// </summary>
 		public void shiftChunksRight()
 		{
 			for (int i = 0; i < waveChunks.Count; i++)
 			{
 				waveChunk wChunk = (waveChunk)waveChunks[i];
-				if (wChunk.chunkNumber == numberOfChunks - 1)
+				if (wChunk.slotNumber == numberOfChunks - 1)
 				{
-					wChunk.chunkNumber = 0;
+					wChunk.slotNumber = 0;
 				}
 				else
 				{
-					wChunk.chunkNumber++;
+					wChunk.slotNumber++;
 				}
 			}
 		}
@@ -464,13 +465,13 @@ namespace MelneNia
 			for (int j = 0; j < waveChunks.Count; j++)
 			{
 				waveChunk wChunk = (waveChunk)waveChunks[j];
-				if (wChunk.chunkNumber == 0)
+				if (wChunk.slotNumber == 0)
 				{
-					wChunk.chunkNumber = numberOfChunks - 1;
+					wChunk.slotNumber = numberOfChunks - 1;
 				}
 				else
 				{
-					wChunk.chunkNumber--;
+					wChunk.slotNumber--;
 				}
 			}
 		}
