@@ -197,16 +197,12 @@ namespace MelneNia
 
 		public void ColourStartBitmap(PictureBox box, Color from, Color to, Bitmap bitmap)
 		{
-			ReplaceColour(bitmap, 0, bitmap.Width - 1, from, to);
-			box.Image = bitmap;
-			box.Refresh();
+			ColourBackground(box, 0, from, to, bitmap, 1);
 		}
 
 		public void ColourEndBitmap(PictureBox box, Color from, Color to, Bitmap bitmap)
 		{
-			ReplaceColour(bitmap, 0, bitmap.Width - 1, from, to);
-			box.Image = bitmap;
-			box.Refresh();
+			ColourBackground(box, 0, from, to, bitmap, 1);
 		}
 
 		/// <summary>
