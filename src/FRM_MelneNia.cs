@@ -2786,7 +2786,7 @@ namespace MelneNia
 		{
 			string filename="";
 			int position=pathAndFilename.LastIndexOf(Path.DirectorySeparatorChar);
-			// The result keeps the leading backslash, and a path without one yields an empty
+			// The result keeps the leading separator, and a path without one yields an empty
 			// string.
 			if(position!=-1)
 			{
