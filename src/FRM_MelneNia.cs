@@ -3156,13 +3156,16 @@ namespace MelneNia
 			Drawer.firstTimeDrawWholeSong=true;
 			if(OFD_ChooseWav.ShowDialog()==DialogResult.OK)
 			{
-				if(outputFile!=""&&outputFile!=null)
-					ScanStream.Close();
-
+				// The loaded song stays loaded until the new file is accepted; a rescan of the
+				// same file closes it first, so the length check can open that file.
+				string loadedOutputFile=outputFile;
+				string loadedInputFile=inputFile;
 				int length=OFD_ChooseWav.FileName.Length;
 						
 				outputFile=OFD_ChooseWav.FileName.Substring(0, length-3)+"wav";
 				inputFile=OFD_ChooseWav.FileName;
+				if(outputFile==loadedOutputFile)
+					ScanStream.Close();
 				Application.DoEvents();
 
 
@@ -3195,6 +3198,8 @@ namespace MelneNia
 						if(stream.Length<1764000)
 						{
 							stream.Close();
+							outputFile=loadedOutputFile;
+							inputFile=loadedInputFile;
 							MessageBox.Show("This file is shorter than 10 seconds in duration.\n\rPlease choose a longer file to scan!");
 							return;
 						}
@@ -3209,12 +3214,16 @@ namespace MelneNia
 						sharingViolationCounter++;
 						if(sharingViolationCounter>3)
 						{
+							outputFile=loadedOutputFile;
+							inputFile=loadedInputFile;
 							MessageBox.Show("Cannot open file "+OFD_ChooseWav.FileName+".  It is possibly being used by another application.");
 							return;
 						}
 						
 					}
 				}while(sharingViolationCounter>0);
+				if(loadedOutputFile!=""&&loadedOutputFile!=null)
+					ScanStream.Close();
 
 				bool isPeakFile=PeakManager.PeakFilePresent(this.outputFile);
 				string peakFile=PeakManager.getPeakName(this.outputFile);

@@ -20,13 +20,29 @@ public class MainWindow : IDisposable
 	public FRM_MelneNia Form;
 	public Dialogs Dialogs = new Dialogs();
 	public Exception LoadStop;
+	/// <summary>The loops the build ships in LoopDips, read before the first window empties it.</summary>
+	static readonly Dictionary<string, byte[]> ShippedDips = new Dictionary<string, byte[]>();
+
+	static MainWindow()
+	{
+		string shipped = Path.Combine(InstallPath, "LoopDips");
+		foreach (string file in Directory.Exists(shipped) ? Directory.GetFiles(shipped) : new string[0])
+			ShippedDips[Path.GetFileName(file)] = File.ReadAllBytes(file);
+	}
 
 	public MainWindow() : this(true)
 	{
 	}
 
-	/// <summary>A fresh install when fresh, else what the last window left (settings.bin, default.xtf).</summary>
-	public MainWindow(bool fresh)
+	public MainWindow(bool fresh) : this(fresh, false)
+	{
+	}
+
+	/// <summary>
+	/// A fresh install when fresh, else what the last window left (settings.bin, default.xtf).
+	/// LoopDips is empty unless shippedDips, when it holds what the build ships.
+	/// </summary>
+	public MainWindow(bool fresh, bool shippedDips)
 	{
 		Environment.SetEnvironmentVariable("WINMM_PLAYSOUND_FILE", Played);
 		foreach (string folder in new string[] { "LoopDips", "ManglerTemplates", "SavedLoops", "MySongs" })
@@ -36,6 +52,9 @@ public class MainWindow : IDisposable
 				Directory.Delete(path, true);
 			Directory.CreateDirectory(path);
 		}
+		if (shippedDips)
+			foreach (KeyValuePair<string, byte[]> dip in ShippedDips)
+				File.WriteAllBytes(Path.Combine(Path.Combine(InstallPath, "LoopDips"), dip.Key), dip.Value);
 		foreach (string file in new string[] { "settings.bin", "default.xtf", "playsound.wav", "bpmdata.bin" })
 			if (fresh || file == "playsound.wav")
 				File.Delete(Path.Combine(InstallPath, file));

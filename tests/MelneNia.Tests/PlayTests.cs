@@ -211,6 +211,18 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void TheShippedDipLoopLetsASongPlayWithoutAMessage()
+	{
+		using (MainWindow w = new MainWindow(true, true))
+		{
+			w.NewScan(Songs.Clicks("clicks120.wav", 60, 120));
+			w.Click("PB_Play_Click");
+			Assert.Empty(w.Dialogs.Messages);
+			Assert.True(File.Exists(MainWindow.Played));
+		}
+	}
+
+	[Fact]
 	public void AnEmptyDipFolderPlaysTwice()
 	{
 		using (MainWindow w = Scanned())

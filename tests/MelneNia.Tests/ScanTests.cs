@@ -64,13 +64,8 @@ public class ScanTests
 	}
 
 	[Fact]
-	public void ShortAndUnsupportedSongsAreRefused()
+	public void UnsupportedSongsAreRefused()
 	{
-		using (MainWindow w = new MainWindow())
-		{
-			w.NewScan(Songs.Clicks("short5.wav", 5, 120));
-			Assert.StartsWith("This file is shorter than 10 seconds", w.Dialogs.Last);
-		}
 		using (MainWindow w = new MainWindow())
 		{
 			w.NewScan(Songs.Clicks("mono.wav", 20, 120, 1));
@@ -78,6 +73,30 @@ public class ScanTests
 			w.NewScan(Songs.Clicks("rate48k.wav", 20, 120, 2, 48000));
 			Assert.StartsWith("Loop-X only supports stereo 44.1 KHz", w.Dialogs.Last);
 			Assert.False(w.Control("PB_Play").Visible);
+		}
+	}
+
+	[Fact]
+	public void ARefusedSongLeavesTheLoadedSongAndTheNextNewScanWorks()
+	{
+		string shortSong = Songs.Clicks("short5.wav", 5, 120);
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(shortSong);
+			Assert.StartsWith("This file is shorter than 10 seconds", w.Dialogs.Last);
+			w.NewScan(Songs.Clicks("clicks120.wav", 60, 120));
+			Assert.InRange(w.Form.currentBPM, 119.5, 120.5);
+			long start = w.Form.frame;
+			w.NewScan(shortSong);
+			Assert.StartsWith("This file is shorter than 10 seconds", w.Dialogs.Last);
+			w.Click("PB_Play_Click");
+			Assert.True(File.Exists(MainWindow.Played));
+			w.Click("BN_JumpOneBeat_Click");
+			Assert.Equal(start + w.Form.LoopSampleLength / w.Form.LoopLength, w.Form.frame);
+			w.Click("PB_ScanForward_Click");
+			AssertNearClick(w.Form.frame, 120);
+			w.NewScan(Songs.Clicks("clicks120.wav", 60, 120));
+			Assert.InRange(w.Form.currentBPM, 119.5, 120.5);
 		}
 	}
 
