@@ -1327,13 +1327,13 @@ namespace MelneNia
 
 		private void BN_ScanAllFiles_Click(object sender, System.EventArgs e)
 		{
-			// Every file whose last four characters are ".wav" (case-sensitive) in
-			// installPath+"loops" is loaded into the shared SoundBank in turn. Each reader is
+			// Every file whose last four characters are ".wav" (case-sensitive) in the install
+			// folder's loops folder is loaded into the shared SoundBank in turn. Each reader is
 			// closed before CalculatePeaks. CreateText overwrites any earlier log.
 			score=0;
 			int fileCounter=0;
 			int wavCounter=0;
-			string[] files=Directory.GetFiles(installPath+"loops");
+			string[] files=Directory.GetFiles(installPath+"\\loops");
 			FileInfo logFileInfo=new FileInfo(logFile);
 			StreamWriter log=logFileInfo.CreateText();
 			for(int j=0;j<files.Length;j++)
@@ -1591,10 +1591,9 @@ namespace MelneNia
 
 
 
-				// IndexOf is case-sensitive and matches ".mp3" anywhere in the path. Conversion
-				// runs only when the sibling .wav does not exist yet; an existing one is reused as
-				// is.
-				if(OFD_ChooseWav.FileName.IndexOf(".mp3")!=-1)
+				// ".mp3" in any case matches anywhere in the path. Conversion runs only when the
+				// sibling .wav does not exist yet; an existing one is reused as is.
+				if(OFD_ChooseWav.FileName.ToLower().IndexOf(".mp3")!=-1)
 				{
 					string mp3File=OFD_ChooseWav.FileName.Substring(0, OFD_ChooseWav.FileName.Length-3)+"wav";
 					FileInfo wavFile=new FileInfo(mp3File);
@@ -2204,7 +2203,7 @@ namespace MelneNia
 			this.FBD_SaveFolder.SelectedPath = this.installPath+"\\SavedLoops";
 			this.OFD_OpenReferenceLoop.InitialDirectory = this.installPath+"\\ReferenceLoops";
 			this.DefaultTemplateFolder=installPath+"\\ManglerTemplates\\";
-			this.logFile=installPath+"log.txt";
+			this.logFile=installPath+"\\log.txt";
 
 			
 
@@ -2370,12 +2369,12 @@ namespace MelneNia
 		private void loadReferenceLoop()
 		{
 			FileInfo refLoopInfo=new FileInfo(this.referenceLoopPath);
-			this.referenceLoopLength=refLoopInfo.Length;
 
 			// These are kept so a rejected file can be undone without losing the previous
 			// reference fields.
 			FileStream fstemp=this.referenceLoopFileStream;
 			BinaryReader rDtemp=this.ReferenceDrawer;
+			headerInfo headerTemp=this.referenceHeader;
             try
 			{
 				// If opening fails, the fields still refer to the previous stream and reader.
@@ -2389,7 +2388,7 @@ namespace MelneNia
 			}
 			this.referenceHeader=LoopSaver.ReadHeader(this.ReferenceDrawer);
 			// 1999800 bytes is about 11.3 s of 44.1 kHz 16-bit stereo. On rejection the new stream
-			// is closed and the stream and reader saved above are put back.
+			// is closed and the stream, reader and header saved above are put back.
 			if(this.referenceHeader.dataLength>1999800)
 			{
 				MessageBox.Show("That Reference Loop is too large.  A good reference loop is one from 4 to 16 beats, approximately 2 to 8 seconds long.");
@@ -2397,8 +2396,10 @@ namespace MelneNia
 
 				this.referenceLoopFileStream=fstemp;
 				this.ReferenceDrawer=rDtemp;
+				this.referenceHeader=headerTemp;
 				return;
 			}
+			this.referenceLoopLength=refLoopInfo.Length;
 
 			
 
@@ -2821,7 +2822,7 @@ namespace MelneNia
 				// the overrun test sees 0 and passes, and the <1 branch rejects it. Negative
 				// counts reach that branch the same way.
 				float ratioOfChange=(float)oldBeats/System.Convert.ToInt32(this.TB_LoopLength.Text);
-				if(this.frame+(int)(this.LoopSampleLength*4/ratioOfChange)>this.convertBufferSize+this.totalSampleCount)
+				if(this.frame+(int)(this.LoopSampleLength/ratioOfChange)>this.convertBufferSize+this.totalSampleCount)
 				{
 					MessageBox.Show("That is too big, it would overrun the end of the file... please choose a smaller number!");
 					e.Cancel=true;
@@ -3170,7 +3171,7 @@ namespace MelneNia
 
 
 
-				if(OFD_ChooseWav.FileName.IndexOf(".mp3")!=-1)
+				if(OFD_ChooseWav.FileName.ToLower().IndexOf(".mp3")!=-1)
 				{
 					string mp3File=OFD_ChooseWav.FileName.Substring(0, OFD_ChooseWav.FileName.Length-3)+"wav";
 					FileInfo wavFile=new FileInfo(mp3File);

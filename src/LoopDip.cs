@@ -454,7 +454,8 @@ namespace MelneNia
 				{
 					t.Enabled=false;
 				}
-				else
+				// With no loops to dip from, a dip slot has no chunk and its box stays empty.
+				else if(mangleOrder<Mangler.WaveChunks.Count)
 				{
 					string nameCheck=((waveChunk) Mangler.WaveChunks[mangleOrder]).name;
 					// The box shows the 1-based list row of the matching file. With no match it
@@ -478,6 +479,16 @@ namespace MelneNia
 			{
 				if(!((FRM_MelneNia)parentForm).ManglerIsDip[index])
 					return;
+				else if(t.Text=="")
+				{
+					// An empty box keeps the slot's chunk, if it has one, moved to the back as a
+					// new one would be.
+					if(that.manglerProcessor.WaveChunks.Count>0)
+					{
+						that.manglerProcessor.WaveChunks.Add(that.manglerProcessor.WaveChunks[0]);
+						that.manglerProcessor.WaveChunks.RemoveAt(0);
+					}
+				}
 				else
 				{
 					// One chunk is taken from the front for each dip slot, in slot order, before
@@ -489,8 +500,9 @@ namespace MelneNia
 		}
 		public bool isNumeric(string val, System.Globalization.NumberStyles NumberStyle) 
 		{    
-			Double result; 
-			return Double.TryParse(val, NumberStyle, 
+			// Slot boxes take Int32 values, so one too large for it is refused here.
+			Int32 result; 
+			return Int32.TryParse(val, NumberStyle, 
 				System.Globalization.CultureInfo.CurrentCulture, out result); 
 		} 
 		private void SlotValidating(object sender, System.ComponentModel.CancelEventArgs e)

@@ -44,6 +44,8 @@ namespace MelneNia
 
 
 		public FRM_MelneNia that;
+		// Holds the playing loop in place while the sound reads it.
+		private GCHandle pinnedLoop;
 		public LoopPlayer(FRM_MelneNia _melneNia)
 		{
 			that = _melneNia;
@@ -52,6 +54,8 @@ namespace MelneNia
 		public void StopLoop()
 		{
 			PlaySound(IntPtr.Zero, IntPtr.Zero, SoundFlags.SND_PURGE);
+			if (pinnedLoop.IsAllocated)
+				pinnedLoop.Free();
 		}
 
 		/// <summary>
@@ -78,7 +82,7 @@ namespace MelneNia
 			// The mangler is forced on while the chain is built, and the caller's setting is
 			// restored just before playback.
 			that.manglerProcessor.enabled = true;
-			PlaySound(IntPtr.Zero, IntPtr.Zero, SoundFlags.SND_PURGE);
+			StopLoop();
 
 			that.CalculateCurrentBPM();
 			float bpmScale = that.currentBPM / that.convertBPM;
@@ -164,9 +168,8 @@ namespace MelneNia
 			byte2 = Convert.ToByte(((longValue * 2) - byte4 * 16777216 - byte3 * 65536) / 256);
 			byte1 = Convert.ToByte(longValue * 2 - byte4 * 16777216 - byte3 * 65536 - byte2 * 256);
 
-			// The RIFF size field is the total size minus 8, and comes from the unprocessed sample
-			// length.
-			int totalFileSize = (that.LoopSampleLength) * 2 + 36;
+			// The RIFF size field is the total size minus 8: the data size and 36 header bytes.
+			int totalFileSize = longValue * 2 + 36;
 
 			byte fileByte1, fileByte2, fileByte3, fileByte4;
 			fileByte4 = Convert.ToByte(totalFileSize / 16777216);
@@ -199,8 +202,9 @@ namespace MelneNia
 			}
 			that.manglerProcessor.enabled = enabledFlag;
 			// With SND_MEMORY and SND_ASYNC, winmm keeps reading this address while the sound
-			// plays, so _tlut must stay at the same place in memory until StopLoop is called.
-			that.ptrData = Marshal.UnsafeAddrOfPinnedArrayElement(_tlut, 0);
+			// plays, so _tlut is pinned at the same place in memory until StopLoop is called.
+			pinnedLoop = GCHandle.Alloc(_tlut, GCHandleType.Pinned);
+			that.ptrData = pinnedLoop.AddrOfPinnedObject();
 			if (!PlaySound(that.ptrData, IntPtr.Zero, SoundFlags.SND_ASYNC | SoundFlags.SND_MEMORY | SoundFlags.SND_LOOP))
 			{
 				throw new Exception("Unable to find specified sound file or default Windows sound");

@@ -204,7 +204,7 @@ namespace MelneNia
             // Data size counts four bytes per stereo 16-bit frame: 1000 frames give 4000, stored
             // low byte first at offsets 52 to 55.
             int full = this.that.tempoProcessor.outputLength;
-            byte4 = Convert.ToByte((int)(full / (16777216))); //3
+            byte4 = Convert.ToByte((int)(full * 4 / (16777216))); //3
             byte3 = Convert.ToByte((int)((full * 4 - (byte4 * 16777216)) / (65536))); //2
             byte2 = Convert.ToByte((int)((full * 4 - (byte4 * 16777216) - (byte3 * 65536)) / (256))); //1
             byte1 = Convert.ToByte((int)(full * 4 - (byte4 * 16777216) - (byte3 * 65536) - (byte2 * 256))); //0

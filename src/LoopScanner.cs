@@ -121,9 +121,9 @@ namespace MelneNia
 					maxLow = 0;
 					maxHigh = 0;
 				}
-				if(Math.Abs(buffer1[k2]) > maxLow)
+				if(Math.Abs(buffer1[k2]) > Math.Abs(maxLow))
 					maxLow = buffer1[k2];
-				if(Math.Abs(buffer2[k2]) > maxHigh)
+				if(Math.Abs(buffer2[k2]) > Math.Abs(maxHigh))
 					maxHigh = buffer2[k2];
 			}
 
@@ -144,6 +144,7 @@ namespace MelneNia
 				while(numberOfPeaksLow < (2 + BPMRank))
 				{
 					numberOfPeaksLow = 0;
+					hotspot = false;
 					for(int i = 0; i < hotspotCheck; i++)
 					{
 						if(FingerprintLow[i] >= thershold && !hotspot)
@@ -193,6 +194,7 @@ namespace MelneNia
 				while(numberOfPeaksHigh < (2 + BPMRank))
 				{
 					numberOfPeaksHigh = 0;
+					hotspot = false;
 					for(int i = 0; i < hotspotCheck; i++)
 					{
 						if(FingerprintHigh[i] >= thershold && !hotspot)
@@ -315,10 +317,18 @@ namespace MelneNia
 			hi = LoopSaver.ReadHeader(r); 
 			fs.Seek(0, System.IO.SeekOrigin.Begin);
 
+			// ReadHeader has said so when it found no data chunk, and no peak file was made.
+			if(hi.dataLength == 0)
+			{
+				PeakFiles.CloseProgress();
+				that.scanError = true;
+				return;
+			}
+
 			if(!hi.stereo || !hi.compatibleSampleRate)
 			{
 				MessageBox.Show("Loop-X only supports stereo 44.1 KHz Song Files!");
-				FRM_MelneNia.FRM_ProgressBarModal.Close();
+				PeakFiles.CloseProgress();
 				that.scanError = true;
 				return;
 			}
@@ -354,9 +364,10 @@ namespace MelneNia
 
 			int tiny = CONF_WindowSize;
 
-			if((that.frame + 800000 > that.totalSampleCount * 4) )
+			// The window is in bytes; near the song's end it is cut to the bytes left.
+			if((that.frame * 4 + tiny > that.totalSampleCount * 4) )
 			{
-				tiny = (int)(that.totalSampleCount * 4) - (int)that.frame;
+				tiny = (int)(that.totalSampleCount * 4) - (int)that.frame * 4;
 			}
 		
 			// Reads tiny / 2 sample values and never more than 16777216.
@@ -410,7 +421,7 @@ namespace MelneNia
 
 				if(!that.testMode)
 				{
-					FRM_MelneNia.FRM_ProgressBarModal.Close();
+					PeakFiles.CloseProgress();
 				}
 			}
 		}

@@ -1568,6 +1568,9 @@ namespace MelneNia
 
 			for(int i = 0; i < SlotType.Count; i++)
 			{
+				// Each slot's own picture is released as a new one replaces it.
+				if(((PictureBox)SlotType[i]).Image != null)
+					((PictureBox)SlotType[i]).Image.Dispose();
 				if(SlotIsDip[i])
 				{
 					Bitmap dip = new Bitmap(Path.Combine(imageFolder, "slotDip.png"));

@@ -35,10 +35,11 @@ namespace MelneNia
 			headerInfo hdr = LoopSaver.ReadHeader(r);
 			long length = hdr.dataLength;
 			r.BaseStream.Seek(0, SeekOrigin.Begin);
-			// If the data tag is not found, no peak file is written and the progress dialog stays
-			// open.
+			// If the data tag is not found, no peak file is written and the progress dialog is
+			// closed.
 			if (SeekToDataChunk(r) != 0)
 			{
+				CloseProgress();
 				return;
 			}
 			// SeekToDataChunk stops before the data chunk's 4-byte size. Skipping it keeps the
@@ -88,7 +89,7 @@ namespace MelneNia
 				sourceDataLength += pStep * 2;
 			}
 			w.Close();
-			FRM_MelneNia.FRM_ProgressBarModal.Close();
+			CloseProgress();
 		}
 
 		public int CreatePeakFile(string peakFileName, BinaryReader r, long length, int step)
@@ -120,6 +121,17 @@ namespace MelneNia
 		private static void SetProgress(Object value)
 		{
 			FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value = (int)value;
+		}
+
+		/// <summary>
+		/// Closes the progress dialog from a worker thread: on the dialog's own thread, once
+		/// ShowDialog has created it.
+		/// </summary>
+		public static void CloseProgress()
+		{
+			ProgressBarModal dialog = FRM_MelneNia.FRM_ProgressBarModal;
+			while (!dialog.IsHandleCreated) { }
+			dialog.BeginInvoke(new MethodInvoker(dialog.Close));
 		}
 
 		/// <summary>
@@ -231,7 +243,7 @@ namespace MelneNia
 					for (int i = 0; i < length / 8; i++)
 					{
 						int value1 = r.ReadInt32();
-						if (value1 > max * 0.6f + offset)
+						if (value1 > max * (0.6f + offset))
 						{
 							if (minmargin > 1500)
 							{

@@ -342,12 +342,12 @@ namespace MelneNia
 
 			}
 			// Only slots marked FromDisk that don't yet have a chunk get a new random one, so
-			// existing picks stay.
+			// existing picks stay. With no loops to draw from they get none.
 			for (int k = 0; k < ChunkOrder.Count; k++)
 			{
 				if (((chunkType)ChunkOrder[k]).FromDisk)
 				{
-					if (findOrder(k) == -1)
+					if (findOrder(k) == -1 && AvailableLoops.Length > 0)
 						addChunk(Rand.Next(AvailableLoops.Length), k);
 				}
 			}
@@ -501,11 +501,11 @@ namespace MelneNia
 				int chunkNumber;
 
 				chunkNumber = orderNumber;
-				// preData holds the slice just before this one. Slice 0 takes slice
-				// numberOfChunks-2 as its predecessor.
+				// preData holds the slice just before this one. Slice 0 takes the last slice,
+				// numberOfChunks-1, as its predecessor.
 				if (chunkNumber == 0)
 				{
-					f2.Seek(amtToRead * 4 * (numberOfChunks - 2) + chunkOffset, System.IO.SeekOrigin.Begin);
+					f2.Seek(amtToRead * 4 * (numberOfChunks - 1) + chunkOffset, System.IO.SeekOrigin.Begin);
 				}
 				else
 				{

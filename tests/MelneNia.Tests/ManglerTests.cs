@@ -353,6 +353,20 @@ public class ManglerTests
 			Click(m, "PB_Play");
 			Assert.NotSame(first, Dipped(w, 4));
 			Assert.Equal(Path.Combine(LoopDips, "b.wav"), Dipped(w, 4).name);
+			// With the folder emptied, a new dip leaves the slot's box empty, and the slot plays
+			// its own slice.
+			File.Delete(Path.Combine(LoopDips, "b.wav"));
+			Click(m, "PB_LoopDip");
+			Dialog<LoopDip>(w, m, "PB_Configure_Click", delegate(LoopDip d)
+			{
+				Assert.Equal("could not find any loops in the loopdip directory!", w.Dialogs.Last);
+				Assert.Equal("", Get<TextBox>(d, "TB_Slot5").Text);
+				Click(d, "BN_OK");
+			});
+			Assert.Null(Dipped(w, 4));
+			Click(m, "PB_Play");
+			int channels;
+			Assert.Equal(8, Songs.Clicks(Songs.Read(MainWindow.Played, out channels), 2).Length);
 		}
 	}
 

@@ -60,6 +60,13 @@ public class ScanTests
 			Assert.True(File.Exists(Path.ChangeExtension(mp3, "wav")));
 			Assert.InRange(w.Form.currentBPM, 119.5, 120.5);
 			Assert.InRange(w.Form.LoopSampleLength, 176400 - 800, 176400 + 800);
+			// The dialog offers .MP3 as well.
+			string upper = Path.Combine(Songs.Folder, "UPPER.MP3");
+			File.Copy(mp3, upper, true);
+			File.Delete(Path.ChangeExtension(upper, "wav"));
+			w.NewScan(upper);
+			Assert.True(File.Exists(Path.ChangeExtension(upper, "wav")));
+			Assert.InRange(w.Form.currentBPM, 119.5, 120.5);
 		}
 	}
 
@@ -72,6 +79,11 @@ public class ScanTests
 			Assert.StartsWith("Loop-X only supports stereo 44.1 KHz", w.Dialogs.Last);
 			w.NewScan(Songs.Clicks("rate48k.wav", 20, 120, 2, 48000));
 			Assert.StartsWith("Loop-X only supports stereo 44.1 KHz", w.Dialogs.Last);
+			// Its data chunk lies past the first 1000 bytes, where neither reader looks.
+			int channels;
+			short[] clicks = Songs.Read(Songs.Clicks("clicks15s.wav", 15, 120), out channels);
+			w.NewScan(Songs.Write(Path.Combine(Songs.Folder, "listed.wav"), clicks, 2, 44100, 2000));
+			Assert.Equal("Invalid wave file!", w.Dialogs.Last);
 			Assert.False(w.Control("PB_Play").Visible);
 		}
 	}
@@ -100,6 +112,18 @@ public class ScanTests
 		}
 	}
 
+	/// <summary>A copy of song at 0.62 of its level from..to seconds.</summary>
+	static string Softer(string name, string song, double from, double to)
+	{
+		int channels;
+		short[] data = Songs.Read(song, out channels);
+		for (int f = 0; f < data.Length / 2; f++)
+			if (f >= from * 44100 && f < to * 44100)
+				data[f * 2] = data[f * 2 + 1] = (short)(data[f * 2] * 0.62);
+		File.Delete(Path.Combine(Songs.Folder, Path.ChangeExtension(name, "xpf")));
+		return Songs.Write(Path.Combine(Songs.Folder, name), data, 2, 44100);
+	}
+
 	[Fact]
 	public void AFifteenSecondSongScans()
 	{
@@ -108,6 +132,10 @@ public class ScanTests
 			w.NewScan(Songs.Clicks("clicks15s.wav", 15, 120));
 			Assert.InRange(w.Form.currentBPM, 119.5, 120.5);
 			AssertNearClick(w.Form.frame, 120);
+			// Louder from 9.5 s on: the loop starts there, and the scan window ends with the song.
+			w.NewScan(Softer("loudend.wav", Songs.Clicks("clicks15s.wav", 15, 120), 0, 9.5));
+			Assert.InRange(w.Form.frame, 9.5 * 44100 - 200, 9.5 * 44100);
+			Assert.InRange(w.Form.currentBPM, 119.5, 120.5);
 		}
 	}
 
@@ -133,6 +161,10 @@ public class ScanTests
 		using (MainWindow w = new MainWindow())
 		{
 			w.NewScan(Songs.Clicks("break.wav", 60, 120, 2, 44100, 30, 36));
+			w.Click("PB_ScanForBreaks_Click");
+			Assert.InRange(w.Form.frame, 30 * 44100 - 44100, 30 * 44100 + 44100);
+			// A break that only drops to 0.62 of the level is found by a later, higher threshold.
+			w.NewScan(Softer("softbreak.wav", Songs.Clicks("clicks120.wav", 60, 120), 30, 36));
 			w.Click("PB_ScanForBreaks_Click");
 			Assert.InRange(w.Form.frame, 30 * 44100 - 44100, 30 * 44100 + 44100);
 		}
@@ -170,8 +202,8 @@ public class ScanTests
 	[Fact]
 	public void ScanAllFilesLogsTheTemposOfEachWave()
 	{
-		// The folder is installPath+"loops", beside the install folder.
-		string loops = MainWindow.InstallPath + "loops";
+		// The folder is loops in the install folder.
+		string loops = Path.Combine(MainWindow.InstallPath, "loops");
 		Directory.CreateDirectory(loops);
 		int channels;
 		Songs.Write(Path.Combine(loops, "a.wav"), Songs.Read(Songs.Clicks("clicks120.wav", 60, 120), out channels), 2, 44100, 60);

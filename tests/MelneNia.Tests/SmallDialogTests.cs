@@ -51,6 +51,18 @@ public class SmallDialogTests
 			Assert.Equal(length, w.Form.LoopSampleLength);
 			Assert.False(File.Exists(Saved("clicks120_cut_loop_2.wav")));
 		}
+		// 192 beats, 96 s, are more than 4194304 frames, whose data size needs the header's top byte.
+		using (MainWindow w = new MainWindow())
+		{
+			w.NewScan(Songs.Clicks("clicks100s.wav", 100, 120));
+			TextBox beats = w.Get<TextBox>("TB_LoopLength");
+			beats.Text = "192";
+			w.Call("TB_LoopLength_Validating", beats, new System.ComponentModel.CancelEventArgs());
+			w.Click("PB_Play_Click");
+			w.Click("BN_SaveLoop_Click");
+			using (BinaryReader r = new BinaryReader(File.OpenRead(Saved("clicks100s_cut_loop_0.wav"))))
+				Assert.InRange((long)LoopSaver.ReadHeader(r).dataLength, 96L * 176400 - 4000, 96L * 176400 + 4000);
+		}
 	}
 
 	[Fact]
