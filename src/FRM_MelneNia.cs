@@ -606,7 +606,7 @@ namespace MelneNia
 			this.PB_PinchSoft.Size = new System.Drawing.Size(88, 16);
 			this.PB_PinchSoft.TabIndex = 89;
 			this.PB_PinchSoft.TabStop = false;
-			this.PB_PinchSoft.Click += new System.EventHandler(this.pictureBox1_Click);
+			this.PB_PinchSoft.Click += new System.EventHandler(this.PB_PinchSoft_Click);
 			this.PB_PinchSoft.MouseEnter += new System.EventHandler(this.PB_PinchSoft_MouseEnter);
 			this.PB_PinchSoft.MouseLeave += new System.EventHandler(this.PB_PinchSoft_MouseLeave);
 			// 
@@ -3481,7 +3481,7 @@ namespace MelneNia
 			}
 		}
 
-		private void pictureBox1_Click(object sender, System.EventArgs e)
+		private void PB_PinchSoft_Click(object sender, System.EventArgs e)
 		{
 			Validate();
 			Drawer.ColourBackground(PB_WholeSong, wholeSong, Drawer.calculateStartPosition(), Drawer.calculateEndPosition(), 24, 

@@ -320,7 +320,7 @@ namespace MelneNia
 			this.PB_Slot8.Size = new System.Drawing.Size(22, 22);
 			this.PB_Slot8.TabIndex = 7;
 			this.PB_Slot8.TabStop = false;
-			this.PB_Slot8.Click += new System.EventHandler(this.pictureBox8_Click);
+			this.PB_Slot8.Click += new System.EventHandler(this.PB_Slot8_Click);
 			this.PB_Slot8.DoubleClick += new System.EventHandler(this.PB_Slot8_DoubleClick);
 			// 
 			// PB_Slot3
@@ -608,7 +608,7 @@ namespace MelneNia
 			this.PB_Slot13.Size = new System.Drawing.Size(22, 22);
 			this.PB_Slot13.TabIndex = 12;
 			this.PB_Slot13.TabStop = false;
-			this.PB_Slot13.Click += new System.EventHandler(this.pictureBox13_Click);
+			this.PB_Slot13.Click += new System.EventHandler(this.PB_Slot13_Click);
 			this.PB_Slot13.DoubleClick += new System.EventHandler(this.PB_Slot13_DoubleClick);
 			// 
 			// TB_Slot9
@@ -1073,12 +1073,12 @@ namespace MelneNia
 		}
 		#endregion
 
-		private void pictureBox8_Click(object sender, System.EventArgs e)
+		private void PB_Slot8_Click(object sender, System.EventArgs e)
 		{
 			SlotClick(sender);
 		}
 
-		private void pictureBox13_Click(object sender, System.EventArgs e)
+		private void PB_Slot13_Click(object sender, System.EventArgs e)
 		{
 			SlotClick(sender);
 		}

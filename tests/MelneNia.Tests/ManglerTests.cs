@@ -124,8 +124,8 @@ public class ManglerTests
 			Assert.Same(Get<object>(m, "ledReverse"), Get<PictureBox>(m, "PB_Led3").Image);
 			Assert.Same(Get<object>(m, "ledOff"), Get<PictureBox>(m, "PB_Led4").Image);
 			Click(m, "PB_Slot3");
-			Click(m, "PB_Slot8", "pictureBox8_Click");
-			Click(m, "PB_Slot8", "pictureBox8_Click");
+			Click(m, "PB_Slot8", "PB_Slot8_Click");
+			Click(m, "PB_Slot8", "PB_Slot8_Click");
 			Click(m, "PB_Play");
 			Assert.True(File.Exists(MainWindow.Played));
 			Assert.Equal(16, Chunk(w, 2).Order);
