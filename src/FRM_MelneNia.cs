@@ -1251,7 +1251,7 @@ namespace MelneNia
 			// from byte 114.
 			for(i=0;i<57;i++)
 			{
-				sample=(ushort)waveData.ReadUInt16();
+				sample=waveData.ReadUInt16();
 				if(i==54)
 					datalen1=sample;
 				if(i==55)
@@ -1352,7 +1352,7 @@ namespace MelneNia
 					ushort sample;
 					for(i=0;i<57;i++)
 					{
-						sample=(ushort)waveData.ReadUInt16();
+						sample=waveData.ReadUInt16();
 						if(i==54)
 							datalen1=sample;
 						if(i==55)

@@ -76,8 +76,7 @@ namespace MelneNia
                     // Adds the 4-byte size still to be read, giving the first sample's offset: a
                     // data ID at 36 leaves the count at 40, so 44.
                     h.headerLength = headerLength + 4;
-                    UInt32 myU = r.ReadUInt32();
-                    h.dataLength = myU;
+                    h.dataLength = r.ReadUInt32();
                     return h;
                 }
                 if (myByte == 'f')

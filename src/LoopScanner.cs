@@ -333,16 +333,16 @@ namespace MelneNia
 				return;
 			}
 
-			for(int myi = 0; myi < hi.headerLength / 2; myi ++)
-				that.header[myi] = r.ReadInt16();
+			for(int i = 0; i < hi.headerLength / 2; i ++)
+				that.header[i] = r.ReadInt16();
 
-			string prs = that.PeakManager.getPeakName(outputFile);
+			string peakName = that.PeakManager.getPeakName(outputFile);
 
-			int loudestPeak = findLoudestPeak(prs, (int)offset);
+			int loudestPeak = findLoudestPeak(peakName, (int)offset);
 
 			// The loop start is the first peak that reaches 82% of the loudest peak in the scanned
 			// range.
-			int firstPeakAfter = navigatePeak(prs, (int)offset, Convert.ToInt32(loudestPeak * 0.82f));
+			int firstPeakAfter = navigatePeak(peakName, (int)offset, Convert.ToInt32(loudestPeak * 0.82f));
 
 			// Frames in the song: (file length - 44 header bytes) / 4, e.g. 1,764,044 bytes gives
 			// 441,000 frames, ten seconds at 44.1 kHz.
@@ -384,15 +384,15 @@ namespace MelneNia
 			// at most 8 attempts run before the fallback tempo is used.
 			while(myBPM == 0)
 			{
-				myBPM = Scan2(prs, true, decFix + (int)offset, 1000, out greatestFactor, 14);
+				myBPM = Scan2(peakName, true, decFix + (int)offset, 1000, out greatestFactor, 14);
 				if(FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value < 96)
 					PeakFiles.ProgressUpdater(FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value + 5);
 				// A greatestFactor above 2 from the coarse pass selects 8 as the last argument of
 				// the wide pass; otherwise 18 is used.
 				if(greatestFactor > 2)
-					myBPM = Scan2(prs, true, decFix + (int)offset, 6000, out greatestFactor, 8);
+					myBPM = Scan2(peakName, true, decFix + (int)offset, 6000, out greatestFactor, 8);
 				else
-					myBPM = Scan2(prs, true, decFix + (int)offset, 6000, out greatestFactor, 18);
+					myBPM = Scan2(peakName, true, decFix + (int)offset, 6000, out greatestFactor, 18);
 				if(FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value < 91)
 					PeakFiles.ProgressUpdater(FRM_MelneNia.FRM_ProgressBarModal.PB_Generic.Value + 10);
 				decFix += 3500000;
@@ -516,7 +516,7 @@ namespace MelneNia
 					return offset + (j * that.PEAK_STEP);
 				}
 
-				int dat = r.ReadInt32(); dat = dat;
+				r.ReadInt32();
 			}
 			fs.Close();
 			return 0;

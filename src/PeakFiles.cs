@@ -259,7 +259,7 @@ namespace MelneNia
 								{
 									// Record index to 50-frame units: a record holds PEAK_STEP frames.
 									start = (long)(i - minmargin) * that.PEAK_STEP / 50;
-									breakLength = (int)(minmargin);
+									breakLength = minmargin;
 									minmargin = 0;
 									TabooBreak = false;
 									threadcount++;

@@ -516,18 +516,18 @@ namespace MelneNia
 				{
 					tempPreData[v] = reader.ReadInt16();
 				}
-				waveChunk abc2 = ((waveChunk)waveChunks[i]);
+				waveChunk wChunk = (waveChunk)waveChunks[i];
 				// Stretched buffers get 30000 samples of headroom beyond the scaled length.
-				abc2.preData = new short[(int)(amtToRead * 2 * abc2.timeFactor + 30000)];
+				wChunk.preData = new short[(int)(amtToRead * 2 * wChunk.timeFactor + 30000)];
 
 				EffectChangeTempo changer = new EffectChangeTempo();
 				unsafe
 				{
 					fixed (short* ptrInput = &tempPreData[0])
 					{
-						fixed (short* ptrOut = &abc2.preData[0])
+						fixed (short* ptrOut = &wChunk.preData[0])
 						{
-							float newTempo = (float)1.0 / (float)abc2.timeFactor * 100 - 100;
+							float newTempo = 1.0f / wChunk.timeFactor * 100 - 100;
 							changer.ChangeRate(ptrInput, 0, Convert.ToInt32(amtToRead), ptrOut, newTempo);
 						}
 					}
@@ -545,18 +545,16 @@ namespace MelneNia
 
 						tempData[v] = reader.ReadInt16();
 					}
-					waveChunk abc = ((waveChunk)waveChunks[i]);
-
-					abc.data = new short[(int)(amtToRead * 2 * abc.timeFactor + 30000)];
+					wChunk.data = new short[(int)(amtToRead * 2 * wChunk.timeFactor + 30000)];
 
 					changer = new EffectChangeTempo();
 					unsafe
 					{
 						fixed (short* ptrInput = &tempData[0])
 						{
-							fixed (short* ptrOut = &(abc.data[0]))
+							fixed (short* ptrOut = &(wChunk.data[0]))
 							{
-								float newTempo = (float)1.0 / (float)abc.timeFactor * 100 - 100;
+								float newTempo = 1.0f / wChunk.timeFactor * 100 - 100;
 								changer.ChangeRate(ptrInput, 0, Convert.ToInt32(amtToRead), ptrOut, newTempo);
 							}
 						}
